@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class GameOverLevelUnlockedPanelScript : MonoBehaviour {
+	
+	public UILabel levelLabel;
+
+	// Use this for initialization
+	void Start () {
+		levelLabel.text = "Level "+GoalTrackerScript.GetCurrentLevel();
+		GoalTrackerScript gtScript = GoalTrackerScript.GetInstance();
+		// Awards for the previous level, since the current level number is one past the level just
+		// completed.
+		gtScript.GiveAwardForLevel( GoalTrackerScript.GetCurrentLevel()-1);
+		
+	}
+}
