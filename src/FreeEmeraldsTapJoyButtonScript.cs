@@ -12,6 +12,15 @@ public class FreeEmeraldsTapJoyButtonScript : ShopPanelRowScript {
 		TapjoyPlugin.getTapPointsSucceeded += HandleTapjoyPlugingetTapPointsSucceeded;
 	}
 
+	// The Tapjoy events are static: a button left behind by a scene load must stop answering them.
+	void OnDestroy() {
+		TapjoyPlugin.tapPointsEarned -= HandleTapjoyPlugintapPointsEarned;
+		TapjoyPlugin.spendTapPointsSucceeded -= HandleTapjoyPluginspendTapPointsSucceeded;
+		TapjoyPlugin.viewOpened -= HandleTapjoyPluginviewOpened;
+		TapjoyPlugin.viewClosed -= HandleTapjoyPluginviewClosed;
+		TapjoyPlugin.getTapPointsSucceeded -= HandleTapjoyPlugingetTapPointsSucceeded;
+	}
+
 	void HandleTapjoyPlugingetTapPointsSucceeded (int obj)
 	{
 		Debug.Log("TapjoyPointsEarned: " + obj);
@@ -25,10 +34,9 @@ public class FreeEmeraldsTapJoyButtonScript : ShopPanelRowScript {
 	void HandleTapjoyPluginviewClosed (TapjoyViewType obj)
 	{
 		if(obj == TapjoyViewType.offersWebView) {
-			MainMenuDirectorScript.instance.SetEffectsAudioSourceVolume();
-			
 			// Restores the effects setting saved when the offer wall opened.
 			PlayerPrefs.SetInt("SFX", sfxBeforeTapjoy);
+			MainMenuDirectorScript.instance.SetEffectsAudioSourceVolume();
 
 			// After the offer wall closes the balance is fetched, and then spent in full to credit
 			// emeralds.

@@ -38,7 +38,7 @@ public class GameOverStatsNextLabelScript : MonoBehaviour {
 		AdMob.displayInterstital();
 
 		if( closeGameOverPanel ) {
-			MainMenuDirectorScript.instance.GameOverPanel.ShowSelf(false,GameOverPanelHidden);
+			MainMenuDirectorScript.instance.mainMenuGameOverPanelScript.ShowSelf(false,GameOverPanelHidden);
 		} else {
 			panelToHide.gameObject.SetActive(false);
 			panelToShow.gameObject.SetActive(true);

@@ -25,7 +25,7 @@ public class GoalLevelUnlockNextSpriteScript : MonoBehaviour {
 				sprite.atlas = AtlasResolutionSwitcher.instance.GetAtlas("ShopWeaponsAtlas");
 				sprite.spriteName = WeaponParentScript.weaponSpriteNames[spriteIndex];
 				AwardName.text = WeaponParentScript.weaponDisplayNames[spriteIndex];
-			} else if(goalTracker.levelAwards[GoalTrackerScript.GetCurrentLevel()].perkSlot != PerkSlotScript.PerkSlotAward.NONE) {
+			} else if(goalTracker.levelAwards[GoalTrackerScript.GetCurrentLevel()].perkSlot != PerkSlotScript.NumPerkSlots.NONE) {
 				int spriteIndex = (int)goalTracker.levelAwards[GoalTrackerScript.GetCurrentLevel()].perkSlot;
 				sprite.atlas = AtlasResolutionSwitcher.instance.GetAtlas("PerkSlotAwardsAtlas");
 				sprite.spriteName = PerkSlotScript.perkSlotSpriteNames[spriteIndex];

@@ -306,7 +306,7 @@ public class GoalTrackerScript : MonoBehaviour {
     {
         public PerkSystemManagerScript.PerkType perkType = PerkSystemManagerScript.PerkType.NONE;
         public WeaponParentScript.Weapons weaponType = WeaponParentScript.Weapons.None;
-        public PerkSlotScript.NumPerkSlots perkSlot;
+        public PerkSlotScript.NumPerkSlots perkSlot = PerkSlotScript.NumPerkSlots.NONE;
         public int numKeysAwarded;
         public string AwardTitle;
         public string AwardDescription;	

@@ -16,12 +16,12 @@ public class PausePanelScript : MainMenuPanelScript
         }
         if (moveIntoPos)
         {
-            ShowSelf(moveIntoPos);
+            ShowSelf(moveIntoPos, null);
             Time.timeScale = 0;
         }
         else
         {
-            ShowSelf(moveIntoPos);
+            ShowSelf(moveIntoPos, null);
             Time.timeScale = 1.0f;
         }
     }//end MoveIntoPosition

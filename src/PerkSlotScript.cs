@@ -7,7 +7,8 @@ public class PerkSlotScript : MonoBehaviour
 		NUM_SLOTS0,
 		NUM_SLOTS1,
 		NUM_SLOTS2,
-		NUM_SLOTS3
+		NUM_SLOTS3,
+		NONE = 1000
 	}
 	
 	public static string [] perkSlotNames = { 	"PERK SLOT 0", 
@@ -25,7 +26,7 @@ public class PerkSlotScript : MonoBehaviour
 
 	public static int GetNumPerkSlots()
 	{
-		// Subtracts one from the four enum values, giving 3.
+		// Subtracts one from the enum's values, NONE among them.
 		return( System.Enum.GetValues( typeof( PerkSlotScript.NumPerkSlots ) ).Length - 1 );
 	}
 	

@@ -69,7 +69,9 @@ public abstract class ShopPanelRowScript : SettingsPanelColumScript
 		}
 		else
 		{
-			ShownCallback(false);
+			// The purchase starts once the contacting-the-store panel has faded in.
+			contactingAppStorePanelScript.gameObject.SetActive(true);
+			contactingAppStorePanelScript.ShowSelf(true, ShownCallback);
 		}
 	}
 

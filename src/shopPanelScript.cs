@@ -26,6 +26,7 @@ public class ShopPanelScript : MonoBehaviour {
 		GoogleIABManager.queryInventoryFailedEvent += ProductListRequestFailed;
 		GoogleIABManager.purchaseSucceededEvent += PurchaseSuccessfulHandler;
 		GoogleIABManager.purchaseFailedEvent += PurchaseFailedHandler;
+		GoogleIABManager.purchaseFailedEvent += contactingAppStorePanelScript.PurchaseFailedHandler;
 
 		productListRecieved = false;
 		string[] productIds = GetProductIds();
@@ -48,6 +49,16 @@ public class ShopPanelScript : MonoBehaviour {
 
 		GoogleIAB.enableLogging(true);
 		GoogleIAB.setAutoVerifySignatures(true);
+	}
+
+	// The billing events are static: a shop left behind by a scene load must stop answering them.
+	void OnDestroy()
+	{
+		GoogleIABManager.queryInventorySucceededEvent -= HandleGoogleIABManagerqueryInventorySucceededEvent;
+		GoogleIABManager.queryInventoryFailedEvent -= ProductListRequestFailed;
+		GoogleIABManager.purchaseSucceededEvent -= PurchaseSuccessfulHandler;
+		GoogleIABManager.purchaseFailedEvent -= PurchaseFailedHandler;
+		GoogleIABManager.purchaseFailedEvent -= contactingAppStorePanelScript.PurchaseFailedHandler;
 	}
 	
 	
