@@ -11,7 +11,7 @@ public static class GameScene
 	{
 		hudAtlas = Atlas("HudAtlas", "hud_best_pulse", "hud_emerald", "hud_key", "hud_pause_button", "hud_panel_background",
 			"hud_goal_popup", "hud_obtained_key", "hud_obtained_sword", "hud_obtained_lightning_rod", "hud_black",
-			"hud_tutorial_blocking_plane", "hud_tutorial_hand", "hud_goal_completed", "hud_goal_unlock_price", "hud_slider",
+			"hud_tutorial_blocking_plane", "hud_tutorial_hand", "hud_damage", "hud_goal_completed", "hud_goal_unlock_price", "hud_slider",
 			"hud_sfx_on", "hud_sfx_off", "hud_music_on", "hud_music_off",
 			"hud_weapon_crossbow", "hud_weapon_dualrevolver", "hud_weapon_machinegun", "hud_weapon_pistol",
 			"hud_weapon_rifle", "hud_weapon_shotgun", "hud_weapon_lightning_rod", "hud_weapon_sword");
@@ -25,8 +25,9 @@ public static class GameScene
 			EnvAudio("OutdoorWindAudio", directorObject), EnvAudio("SandstormAudio", directorObject), EnvAudio("TempleAudio", directorObject) };
 		director.runnerSpeed = 0.0f;
 		director.origRunnerSpeed = 10.0f;
-		director.minPosX = -15.0f;
-		director.maxPosX = 15.0f;
+		// Half a terrain piece wider than the three pieces abreast, so pieces wrap round once.
+		director.minPosX = -17.5f;
+		director.maxPosX = 17.5f;
 		director.spawnDepth = 60.0f;
 		director.numPooledObjects = 4;
 		director.maxNumberOfMummies = 6;
@@ -262,6 +263,7 @@ public static class GameScene
 
 		GameObject damageOverlay = Obj("DamageOverlay", uiCameraObject, 0, 0, 1);
 		damageOverlay.AddComponent<MeshRenderer>();
+		Sprite("DamageOverlaySprite", damageOverlay, "hud_damage");
 		HudDamageScript hudDamageScript = damageOverlay.AddComponent<HudDamageScript>();
 		hudDamageScript.fadeInTime = 0.1f;
 		hudDamageScript.stayTime = 0.4f;
@@ -454,6 +456,7 @@ public static class GameScene
 		director.emeraldPanelScript = emeraldPanelScript;
 		director.keyPanelScript = keyPanelScript;
 		director.killsPanelScript = killsPanelScript;
+		director.ammoPanelScript = ammoPanelScript;
 		director.gameOverPanelScript = gameOverPanelScript;
 		director.pausePanelScript = pausePanelScript;
 		director.pauseButtonScript = pauseButtonScript;
@@ -746,13 +749,14 @@ public static class GameScene
 	}
 
 	// A mummy: the body it is shot and touched by, an attack box in front that its rigid body
-	// hears (see ForwardTriggersToParentScript), the animated mesh with glowing eyes, a shadow,
+	// hears, the animated mesh with glowing eyes, a shadow,
 	// and the death mummy that takes the camera when it kills the player.
 	static GameObject Mummy(int identifier, float health)
 	{
 		string prefix = "Mummy0" + (identifier + 1);
 		GameObject mummy = Obj(prefix, null);
 		mummy.tag = "mummy";
+		mummy.AddComponent<Rigidbody>().isKinematic = true;
 		Box(mummy, new Vector3(0, 1, 0), new Vector3(1, 2, 1));
 		Animate(mummy, false, Clip(prefix + "Stride", 1.0f, WrapMode.Loop));
 
@@ -771,7 +775,6 @@ public static class GameScene
 
 		GameObject attackBox = Obj(prefix + "AttackBox", mummy);
 		Box(attackBox, new Vector3(0, 1, -1.5f), new Vector3(1.5f, 2, 2));
-		attackBox.AddComponent<ForwardTriggersToParentScript>();
 
 		GameObject shadow = Obj(prefix + "Shadow", mummy);
 		shadow.AddComponent<MeshRenderer>();
@@ -877,16 +880,5 @@ public static class GameScene
 		level.tripObstacleProbability = 0.1f;
 		level.plantProbability = 0.1f;
 		return level;
-	}
-}
-
-// Stands in for the mummy's rigid body: in Unity the trigger messages of a rigid body's child
-// collider also reach the rigid body's object, so the mummy hears its attack box meet the player.
-// The engine stand-in has no rigid bodies and sends them to the attack box's own object only.
-public class ForwardTriggersToParentScript : MonoBehaviour
-{
-	void OnTriggerEnter(Collider other)
-	{
-		transform.parent.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -109,6 +109,7 @@ public class DirectorScript : MonoBehaviour {
 	public EmeraldPanelScript emeraldPanelScript;
 	public KeyPanelScript keyPanelScript;
 	public KillsPanelScript killsPanelScript;
+	public AmmoPanelScript ammoPanelScript;
 	public GameOverPanelScript gameOverPanelScript;
 	public PausePanelScript pausePanelScript;
 	public PauseButtonScript pauseButtonScript;

@@ -219,6 +219,7 @@ public class WeaponParentScript : MonoBehaviour
             // Ammo is decremented before Fire; the last shot passes true to Fire and removes the
             // HUD panel.
             int ammoLeft = --amountsOfAmmoHeld[wepIdx];
+            director.ammoPanelScript.UpdateLabel(ammoLeft);
             GoalTrackerScript.GetInstance().UpdateAccumulationTypeGoal(1, GoalTrackerScript.Goal.TOTAL_SHOTS_FIRED, director);
             bool releaseStartupFireLock = (ammoLeft > 0);
             weaponScripts[wepIdx].Fire(!releaseStartupFireLock);
@@ -391,6 +392,7 @@ public class WeaponParentScript : MonoBehaviour
                 {
                     // Equipping always refills to a full clip, ammo boost included.
                     amountsOfAmmoHeld[(int)newWeapon] = GetClipSizeForWeapon(newWeapon);
+                    director.ammoPanelScript.UpdateLabel(amountsOfAmmoHeld[(int)newWeapon]);
                     weaponScripts[(int)newWeapon].ShowSelf();
                 }
             }

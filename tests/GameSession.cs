@@ -15,6 +15,8 @@ public class GameSession : IDisposable
 	public GameSession(float secondsToMenu = 1.0f)
 	{
 		Host.log = log;
+		// The same random draws each run, so what reaches the player is repeatable.
+		UnityEngine.Random.seed = 1;
 		Program.Start(prefsFolder);
 		Host.Wait(secondsToMenu);
 	}

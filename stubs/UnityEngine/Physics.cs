@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine: box colliders and the trigger messages between them. No rigid
-// bodies or forces: each frame, overlapping enabled colliders of active objects send
-// OnTriggerEnter/Stay/Exit(other) to each other's object.
+// Stand-in for the Unity engine: box colliders and the trigger messages between them. No forces:
+// each frame, overlapping enabled colliders of active objects send OnTriggerEnter/Stay/Exit(other)
+// to each other's object, and to the object of the rigid body they belong to.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +11,24 @@ namespace UnityEngine
 		public bool enabled { get { return enabledField; } set { enabledField = value; } }
 		public bool isTrigger;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		// The rigid body on this object or the nearest parent: its object hears this collider's triggers.
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+				{
+					Rigidbody body = t.GetComponent<Rigidbody>();
+					if (body != null) return body;
+				}
+				return null;
+			}
+		}
+	}
+
+	public sealed class Rigidbody : Component
+	{
+		public bool isKinematic;
 	}
 
 	public sealed class BoxCollider : Collider
@@ -57,6 +75,7 @@ namespace UnityEngine
 				{
 					Collider x = all[order[i]], y = all[order[j]];
 					if (x.gameObject == y.gameObject || !bi.Intersects(b[order[j]])) continue;
+					if (x.attachedRigidbody != null && x.attachedRigidbody == y.attachedRigidbody) continue;
 					now.Add(x.instanceId < y.instanceId ? new KeyValuePair<Collider, Collider>(x, y) : new KeyValuePair<Collider, Collider>(y, x));
 				}
 			}
@@ -81,8 +100,17 @@ namespace UnityEngine
 
 		static void Send(KeyValuePair<Collider, Collider> p, string message)
 		{
-			if (Usable(p.Key) && Usable(p.Value)) p.Key.gameObject.SendMessage(message, p.Value, SendMessageOptions.DontRequireReceiver);
-			if (Usable(p.Key) && Usable(p.Value)) p.Value.gameObject.SendMessage(message, p.Key, SendMessageOptions.DontRequireReceiver);
+			SendTo(p.Key, p.Value, message);
+			SendTo(p.Value, p.Key, message);
+		}
+
+		static void SendTo(Collider self, Collider other, string message)
+		{
+			if (!Usable(self) || !Usable(other)) return;
+			self.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			Rigidbody body = self.attachedRigidbody;
+			if (body != null && body.gameObject != self.gameObject && Usable(self) && Usable(other))
+				body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
