@@ -33,6 +33,7 @@ public class GoalAchievementPopupScript : MonoBehaviour {
         if (gameObject.activeSelf)
         {
             this.Invoke("PopQueuedShow", 1);
+            return;
         }
         if (queuedAchievementTitles.Count <= 0)
         {
@@ -47,13 +48,13 @@ public class GoalAchievementPopupScript : MonoBehaviour {
 
 	public void Show(string achievementTitle, string achievementDescription)
     {
-        // While already showing, the call is queued and the labels below are still overwritten at
-        // once.
+        // While already showing, the call is queued for when this popup has gone.
         if (gameObject.activeSelf)
         {
             queuedAchievementTitles.Add(achievementTitle);
             queuedAchivementDescriptions.Add(achievementDescription);
             this.Invoke("PopQueuedShow", animation.clip.length + fadeOutTime + 0.2f);
+            return;
         }
         gameObject.SetActive(true);
         shownTime = staticShowTime + fadeOutTime;

@@ -106,10 +106,8 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static int level = 3;
+		const int level = 3;
 		public static int GetQualityLevel() { return level; }
-		public static void SetQualityLevel(int index) { level = index; }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
 	}
 
 	// The sign-in platform: prints what it is given and reports success.
@@ -126,6 +124,5 @@ namespace UnityEngine
 			if (callback != null) callback(true);
 		}
 		public static void ShowAchievementsUI() { Host.log.WriteLine("Social.ShowAchievementsUI"); }
-		public static void ShowLeaderboardUI() { Host.log.WriteLine("Social.ShowLeaderboardUI"); }
 	}
 }
