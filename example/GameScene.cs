@@ -9,7 +9,7 @@ public static class GameScene
 
 	public static void Build()
 	{
-		hudAtlas = Atlas("HudAtlas", "hud_best_pulse", "hud_emerald", "hud_key", "hud_pause_button", "hud_panel_background",
+		hudAtlas = SceneParts.Atlas(null, "HudAtlas", "hud_best_pulse", "hud_emerald", "hud_key", "hud_pause_button", "hud_panel_background",
 			"hud_goal_popup", "hud_obtained_key", "hud_obtained_sword", "hud_obtained_lightning_rod", "hud_black",
 			"hud_tutorial_blocking_plane", "hud_tutorial_hand", "hud_damage", "hud_goal_completed", "hud_goal_unlock_price", "hud_slider",
 			"hud_sfx_on", "hud_sfx_off", "hud_music_on", "hud_music_off",
@@ -107,7 +107,7 @@ public static class GameScene
 		lightningRod.lightningFlashPlaneObject.SetActive(false);
 		SwordWeaponScript sword = Weapon<SwordWeaponScript>(weapons, WeaponParentScript.Weapons.Sword, plainClips, 2.0f, 0.4f, weaponParentScript, weaponColliderScript);
 		sword.numMummiesSwordCanHit = 5;
-		sword.swordMissClip = Sound("SwordMiss", 0.3f);
+		sword.swordMissClip = SceneParts.Sound("SwordMiss", 0.3f);
 		weaponParentScript.weaponScripts = new WeaponScript[] { crossbow, revolvers, machineGun, pistol, rifle, shotgun, lightningRod, sword };
 
 		// ---- the world: environment, terrain, spawners and the temple the run starts from
@@ -166,7 +166,7 @@ public static class GameScene
 		InsectoidScript insectScript = insect.AddComponent<InsectoidScript>();
 		insectScript.anim = Animate(insect, true, Clip("InsectFly", 0.5f, WrapMode.Loop));
 		insectScript.audioSource = insect.AddComponent<AudioSource>();
-		insectScript.audioSource.clip = Sound("InsectBuzz", 1.0f);
+		insectScript.audioSource.clip = SceneParts.Sound("InsectBuzz", 1.0f);
 		insectScript.audioSource.playOnAwake = false;
 		insectScript.targetPositions = new GameObject[] { Obj("InsectTarget0", introTemple, 2, 2, 6), Obj("InsectTarget1", introTemple, -2, 3, 7) };
 		insectScript.startPositions = new GameObject[] { Obj("InsectStart0", introTemple, 0, 2, 6) };
@@ -464,20 +464,20 @@ public static class GameScene
 		director.goalAchievementPopupScript = goalPopupScript;
 		director.treasureChestNotEnoughKeysScript = notEnoughKeysScript;
 
-		director.gameStartAudioClip = Sound("GameStartRumble", 3.0f);
-		director.goalPopupAppearClip = Sound("GoalPopupAppear", 0.5f);
-		director.goalCompletedClip = Sound("GoalCompleted", 0.8f);
-		director.sfxGoalAchievement = Sound("BestDistanceBeaten", 1.0f);
-		director.urnBreakClip = Sound("UrnBreak", 0.5f);
-		director.urnBreakKeyClip = Sound("UrnBreakKey", 0.6f);
-		director.treasureChestOpenClip = Sound("TreasureChestOpen", 0.8f);
-		director.treasureChestLockedClip = Sound("TreasureChestLocked", 0.4f);
-		director.swordCollectClip = Sound("SwordCollect", 0.6f);
-		director.lightningStaffCollectClip = Sound("LightningStaffCollect", 0.6f);
-		director.mummyKillPlayerClip = Sound("MummyKillPlayer", 1.5f);
-		director.mummyAttackClips = new AudioClip[] { Sound("MummyAttack0", 1.0f), Sound("MummyAttack1", 1.2f) };
-		director.mummyHitClips = new AudioClip[] { Sound("MummyHit0", 0.3f), Sound("MummyHit1", 0.3f) };
-		director.playerDamageClips = new AudioClip[] { Sound("PlayerHurt0", 0.5f), Sound("PlayerHurt1", 0.5f) };
+		director.gameStartAudioClip = SceneParts.Sound("GameStartRumble", 3.0f);
+		director.goalPopupAppearClip = SceneParts.Sound("GoalPopupAppear", 0.5f);
+		director.goalCompletedClip = SceneParts.Sound("GoalCompleted", 0.8f);
+		director.sfxGoalAchievement = SceneParts.Sound("BestDistanceBeaten", 1.0f);
+		director.urnBreakClip = SceneParts.Sound("UrnBreak", 0.5f);
+		director.urnBreakKeyClip = SceneParts.Sound("UrnBreakKey", 0.6f);
+		director.treasureChestOpenClip = SceneParts.Sound("TreasureChestOpen", 0.8f);
+		director.treasureChestLockedClip = SceneParts.Sound("TreasureChestLocked", 0.4f);
+		director.swordCollectClip = SceneParts.Sound("SwordCollect", 0.6f);
+		director.lightningStaffCollectClip = SceneParts.Sound("LightningStaffCollect", 0.6f);
+		director.mummyKillPlayerClip = SceneParts.Sound("MummyKillPlayer", 1.5f);
+		director.mummyAttackClips = new AudioClip[] { SceneParts.Sound("MummyAttack0", 1.0f), SceneParts.Sound("MummyAttack1", 1.2f) };
+		director.mummyHitClips = new AudioClip[] { SceneParts.Sound("MummyHit0", 0.3f), SceneParts.Sound("MummyHit1", 0.3f) };
+		director.playerDamageClips = new AudioClip[] { SceneParts.Sound("PlayerHurt0", 0.5f), SceneParts.Sound("PlayerHurt1", 0.5f) };
 		director.weaponDrawClips = WeaponSounds("Draw");
 		director.weaponFireClips = WeaponSounds("Fire");
 		director.weaponReloadClips = WeaponSounds("Reload");
@@ -512,20 +512,6 @@ public static class GameScene
 		return box;
 	}
 
-	static UIAtlas Atlas(string name, params string[] spriteNames)
-	{
-		UIAtlas atlas = new GameObject(name).AddComponent<UIAtlas>();
-		foreach (string spriteName in spriteNames)
-		{
-			UIAtlas.Sprite sprite = new UIAtlas.Sprite();
-			sprite.name = spriteName;
-			sprite.outer = new Rect(0, 0, 64, 64);
-			sprite.inner = new Rect(8, 8, 48, 48);
-			atlas.spriteList.Add(sprite);
-		}
-		return atlas;
-	}
-
 	static UILabel Label(string name, GameObject parent, string text)
 	{
 		UILabel label = Obj(name, parent).AddComponent<UILabel>();
@@ -541,11 +527,6 @@ public static class GameScene
 		return sprite;
 	}
 
-	static AudioClip Sound(string name, float seconds)
-	{
-		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
-	}
-
 	// One per weapon, in WeaponParentScript.Weapons order.
 	static AudioClip[] WeaponSounds(string what)
 	{
@@ -553,7 +534,7 @@ public static class GameScene
 		AudioClip[] clips = new AudioClip[names.Length - 1];
 		for (int i = 0; i < clips.Length; i++)
 		{
-			clips[i] = Sound(names[i] + what, 0.4f);
+			clips[i] = SceneParts.Sound(names[i] + what, 0.4f);
 		}
 		return clips;
 	}
@@ -619,7 +600,7 @@ public static class GameScene
 	{
 		DirectorScript.EnviromentAudioSource source = new DirectorScript.EnviromentAudioSource();
 		source.audioSource = Obj(name, parent).AddComponent<AudioSource>();
-		source.audioSource.clip = Sound(name + "Loop", 10.0f);
+		source.audioSource.clip = SceneParts.Sound(name + "Loop", 10.0f);
 		source.audioSource.loop = true;
 		source.maxVolume = 0.6f;
 		return source;

@@ -22,27 +22,27 @@ public static class MenuScenes
 		director.musicAudioSource = Make(directorObject, "MusicAudioSource").AddComponent<AudioSource>();
 		director.musicAudioSource.loop = true;
 		director.effectsAudioSource = Make(directorObject, "EffectsAudioSource").AddComponent<AudioSource>();
-		director.mainMenuLoop = Sound("MainMenuLoop", 60f);
-		director.gameOverMenuLoop = Sound("GameOverMenuLoop", 60f);
-		director.buttonPressClip = Sound("ButtonPress", 0.2f);
-		director.buttonBackClip = Sound("ButtonBack", 0.2f);
-		director.goalAppearClip = Sound("GoalAppear", 0.5f);
-		director.goalCompletedClip = Sound("GoalCompleted", 1f);
-		director.achievementUnlockedClip = Sound("AchievementUnlocked", 1.5f);
-		director.GameOverCounterParticlesClip = Sound("GameOverCounterParticles", 0.5f);
-		director.GameOverCountersCompleteParticlesClip = Sound("GameOverCountersCompleteParticles", 1f);
-		director.itemPurchasedSfx = Sound("ItemPurchased", 0.5f);
-		director.itemPurchasedWithEmeraldsSfx = Sound("ItemPurchasedWithEmeralds", 0.5f);
-		director.equipPerkSfx = Sound("EquipPerk", 0.3f);
-		director.unequipPerkSfx = Sound("UnequipPerk", 0.3f);
+		director.mainMenuLoop = SceneParts.Sound("MainMenuLoop", 60f);
+		director.gameOverMenuLoop = SceneParts.Sound("GameOverMenuLoop", 60f);
+		director.buttonPressClip = SceneParts.Sound("ButtonPress", 0.2f);
+		director.buttonBackClip = SceneParts.Sound("ButtonBack", 0.2f);
+		director.goalAppearClip = SceneParts.Sound("GoalAppear", 0.5f);
+		director.goalCompletedClip = SceneParts.Sound("GoalCompleted", 1f);
+		director.achievementUnlockedClip = SceneParts.Sound("AchievementUnlocked", 1.5f);
+		director.GameOverCounterParticlesClip = SceneParts.Sound("GameOverCounterParticles", 0.5f);
+		director.GameOverCountersCompleteParticlesClip = SceneParts.Sound("GameOverCountersCompleteParticles", 1f);
+		director.itemPurchasedSfx = SceneParts.Sound("ItemPurchased", 0.5f);
+		director.itemPurchasedWithEmeraldsSfx = SceneParts.Sound("ItemPurchasedWithEmeralds", 0.5f);
+		director.equipPerkSfx = SceneParts.Sound("EquipPerk", 0.3f);
+		director.unequipPerkSfx = SceneParts.Sound("UnequipPerk", 0.3f);
 
 		// Atlases: every sprite name the scripts set, each a blank 64x64.
 		GameObject atlasesObject = new GameObject("Atlases");
 		AtlasResolutionSwitcher switcher = atlasesObject.AddComponent<AtlasResolutionSwitcher>();
-		menuAtlas = MakeAtlas(atlasesObject, "MenuAtlas", new string[] { "submenu_shop_item_bg_unlocked", "submenu_shop_item_bg_locked", "submenu_settings_controls_btn_touch", "submenu_settings_controls_btn_tilt", "submenu_settings_controls_btn_stick", "submenu_equip_perk_btn", "submenu_equip_perk_btn_empty", "submenu_settings_btn_on", "submenu_settings_btn_off", "submenu_tab_active", "submenu_tab_inactive", "submenu_goals_unlock_price", "submenu_goals_completed", "currency_emerald", "currency_key" });
-		perksAtlas = MakeAtlas(atlasesObject, "PerksAtlas", PerkSystemManagerScript.perkTypeImageNames);
-		UIAtlas weaponsAtlas = MakeAtlas(atlasesObject, "ShopWeaponsAtlas", WeaponParentScript.weaponSpriteNames);
-		UIAtlas slotAwardsAtlas = MakeAtlas(atlasesObject, "PerkSlotAwardsAtlas", new string[] { "PERK SLOT 0", "PERK SLOT 1", "submenu_perks_icon_slot2", "submenu_perks_icon_slot3", "submenu_shop_misc_icon_key" });
+		menuAtlas = SceneParts.Atlas(atlasesObject, "MenuAtlas", new string[] { "submenu_shop_item_bg_unlocked", "submenu_shop_item_bg_locked", "submenu_settings_controls_btn_touch", "submenu_settings_controls_btn_tilt", "submenu_settings_controls_btn_stick", "submenu_equip_perk_btn", "submenu_equip_perk_btn_empty", "submenu_settings_btn_on", "submenu_settings_btn_off", "submenu_tab_active", "submenu_tab_inactive", "submenu_goals_unlock_price", "submenu_goals_completed", "currency_emerald", "currency_key" });
+		perksAtlas = SceneParts.Atlas(atlasesObject, "PerksAtlas", PerkSystemManagerScript.perkTypeImageNames);
+		UIAtlas weaponsAtlas = SceneParts.Atlas(atlasesObject, "ShopWeaponsAtlas", WeaponParentScript.weaponSpriteNames);
+		UIAtlas slotAwardsAtlas = SceneParts.Atlas(atlasesObject, "PerkSlotAwardsAtlas", new string[] { "PERK SLOT 0", "PERK SLOT 1", "submenu_perks_icon_slot2", "submenu_perks_icon_slot3", "submenu_shop_misc_icon_key" });
 		switcher.atlases = new UIAtlas[] { menuAtlas, perksAtlas, weaponsAtlas, slotAwardsAtlas };
 
 		// The UI root: scaled at the end (children keep their world scale when parented), NGUI's
@@ -624,20 +624,6 @@ public static class MenuScenes
 		return popup;
 	}
 
-	static UIAtlas MakeAtlas(GameObject parent, string name, string[] spriteNames)
-	{
-		UIAtlas atlas = Make(parent, name).AddComponent<UIAtlas>();
-		foreach (string spriteName in spriteNames)
-		{
-			UIAtlas.Sprite sprite = new UIAtlas.Sprite();
-			sprite.name = spriteName;
-			sprite.outer = new Rect(0f, 0f, 64f, 64f);
-			sprite.inner = new Rect(0f, 0f, 64f, 64f);
-			atlas.spriteList.Add(sprite);
-		}
-		return atlas;
-	}
-
 	// A clip with a length; its events are spread evenly over it, the last at its end.
 	static AnimationClip MakeClip(GameObject go, string name, float length, params string[] events)
 	{
@@ -664,10 +650,5 @@ public static class MenuScenes
 			anim.clip = clip;
 		}
 		return clip;
-	}
-
-	static AudioClip Sound(string name, float seconds)
-	{
-		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
 	}
 }
