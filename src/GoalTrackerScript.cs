@@ -464,6 +464,7 @@ public class GoalTrackerScript : MonoBehaviour {
         foreach (string line in lines) {
             bool isMarkedRange = false;     //does this text have a set of double quotes in it
             char[] copyChars = new char[line.Length];
+            int numCopied = 0;
             // Quote characters are not copied. Commas inside a quoted range become '#' so the
             // split below keeps the cell whole. The '#' is turned back into a comma afterwards, so
             // a literal '#' in any cell also comes back as a comma.
@@ -475,10 +476,10 @@ public class GoalTrackerScript : MonoBehaviour {
                 else {
                     if (curChar == ',' && isMarkedRange)
                         curChar = '#';
-                    copyChars[i] = curChar;
+                    copyChars[numCopied++] = curChar;
                 }
             }
-            string copiedLine = new string(copyChars);
+            string copiedLine = new string(copyChars, 0, numCopied);
             string[] values = copiedLine.Split(',');
             for (int i = 0; i<values.Length; i++)        //restore the cell data to the original string
                 values[i] = values[i].Replace('#', ',');

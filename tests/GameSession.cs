@@ -60,7 +60,7 @@ public class GameSession : IDisposable
 	{
 		Host.Reset();
 		Host.log = Console.Out;
-		Assert.DoesNotContain("Exception:", log.ToString());
 		Directory.Delete(prefsFolder, true);
+		Assert.DoesNotContain("Exception:", log.ToString());
 	}
 }
