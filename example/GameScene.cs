@@ -413,8 +413,8 @@ public static class GameScene
 		director.individualDebrisProbabilites = new float[] { 1.0f, 1.0f, 0.5f };
 		director.plantPrefabs = new GameObject[] { Plant("DesertShrub"), Plant("PalmSapling") };
 
-		// Terrain pieces: 10 wide and 20 deep outside, three abreast; the temple's pieces span the
-		// level at its entrance and exit, and its halls come one at a time.
+		// Terrain pieces: 10 wide and 20 deep outside, three abreast; the temple's entrance spans the
+		// level, and its halls and exit come one at a time, in line.
 		GameObject dunes = TerrainPiece("DunesPiece", 10, 20);
 		GameObject ruins = TerrainPiece("RuinsPiece", 10, 20);
 		GameObject ruinsWall = Obj("RuinsPillar", ruins, 4, 0, 0);
@@ -425,7 +425,7 @@ public static class GameScene
 		GameObject oasis = TerrainPiece("OasisPiece", 10, 20);
 		GameObject templeIntro = TerrainPiece("TempleEntrance", 30, 20);
 		templeIntro.GetComponent<TerrainPrefabScript>().templeEntranceMarker = Obj("TempleEntranceMarker", templeIntro, 0, 0, 0);
-		GameObject templeEnd = TerrainPiece("TempleExit", 30, 20);
+		GameObject templeEnd = TerrainPiece("TempleExit", 10, 20);
 		GameObject templeHall = TerrainPiece("TempleHall", 10, 20);
 		GameObject templeRodHall = TerrainPiece("TempleRodHall", 10, 20);
 		lightningRodPickup.transform.parent = templeRodHall.transform;
