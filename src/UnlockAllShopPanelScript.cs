@@ -12,14 +12,17 @@ public class UnlockAllShopPanelScript : ShopPanelRowScript
 	private ArrayList widgets;
 	private float alpha;
 	
-	public override void BeingShown()
+	void Awake()
 	{
-		base.BeingShown();
-		
-		//must set both BG sprites opposite way cos it gets changed back in
+		//must set both BG sprites opposite way cos it gets changed back in; once, as BeingShown runs on every show
 		string backup = unPurchasedSpriteName;
 		unPurchasedSpriteName = purchasedSpriteName;
 		purchasedSpriteName = backup;
+	}
+	
+	public override void BeingShown()
+	{
+		base.BeingShown();
 		
 		// Collected on every show. While enableUpdate is set, ExtraUpdate writes alpha to these
 		// widgets each frame.

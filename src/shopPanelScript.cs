@@ -25,7 +25,6 @@ public class ShopPanelScript : MonoBehaviour {
 		GoogleIABManager.queryInventorySucceededEvent += HandleGoogleIABManagerqueryInventorySucceededEvent;
 		GoogleIABManager.queryInventoryFailedEvent += ProductListRequestFailed;
 		GoogleIABManager.purchaseSucceededEvent += PurchaseSuccessfulHandler;
-		GoogleIABManager.purchaseFailedEvent += PurchaseFailedHandler;
 		GoogleIABManager.purchaseFailedEvent += contactingAppStorePanelScript.PurchaseFailedHandler;
 
 		productListRecieved = false;
@@ -57,7 +56,6 @@ public class ShopPanelScript : MonoBehaviour {
 		GoogleIABManager.queryInventorySucceededEvent -= HandleGoogleIABManagerqueryInventorySucceededEvent;
 		GoogleIABManager.queryInventoryFailedEvent -= ProductListRequestFailed;
 		GoogleIABManager.purchaseSucceededEvent -= PurchaseSuccessfulHandler;
-		GoogleIABManager.purchaseFailedEvent -= PurchaseFailedHandler;
 		GoogleIABManager.purchaseFailedEvent -= contactingAppStorePanelScript.PurchaseFailedHandler;
 	}
 	

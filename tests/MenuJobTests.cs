@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -142,8 +143,11 @@ public class MenuJobTests
 			Assert.Contains("label  EmeraldCount: 300", screen);
 			Assert.Contains("sprite BuyRifle: submenu_shop_item_bg_unlocked", screen);
 			Assert.DoesNotContain("BuyRiflePrice", screen);
-			// Owning one weapon shows unlock-all as not available.
+			// Owning one weapon shows unlock-all as not available, with one background on every show.
 			Assert.DoesNotContain("BuyAllWeaponsPrice", screen);
+			Assert.Contains("sprite BuyAllWeapons: submenu_shop_item_bg_locked", screen);
+			game.Run("click WeaponsButton");
+			Assert.Equal("submenu_shop_item_bg_locked", GameSession.Find<UISprite>("BuyAllWeapons").spriteName);
 
 			// Keys are added one by one.
 			game.Run("click KeysButton", "click Buy3Keys");
@@ -177,6 +181,9 @@ public class MenuJobTests
 			Assert.Contains("GoogleIAB.purchaseProduct(emeralds_1000)", printed);
 			// The alert itself goes to the native stand-in's stdout; its handler logs the failure.
 			Assert.Contains("Purchase failed: No payment was made for emeralds_1000", printed);
+			// Only the store panel's handler alerts.
+			FieldInfo failed = typeof(GoogleIABManager).GetField("purchaseFailedEvent", BindingFlags.NonPublic | BindingFlags.Static);
+			Assert.Single(((System.Delegate)failed.GetValue(null)).GetInvocationList());
 			Assert.False(contacting.activeSelf);
 			Assert.Equal(0, PlayerPrefs.GetInt("NumEmeralds"));
 			Assert.Contains("label  EmeraldCount: 0", game.Screen());
