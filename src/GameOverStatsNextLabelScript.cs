@@ -34,6 +34,7 @@ public class GameOverStatsNextLabelScript : MonoBehaviour {
 	
 	void OnClick() {
 		GoalTrackerScript.GetInstance().ResetForGameplayStart();
+		GoalTrackerScript.GetInstance().WriteLevelGoals();
 		gameOverGoalPanelScript.Init();
 		AdMob.displayInterstital();
 

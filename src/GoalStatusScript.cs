@@ -86,8 +86,9 @@ public class GoalStatusScript : MonoBehaviour {
 	}
 	
 	void UpdateProgressLabel(float sliderValue, bool showCurrentProgress = false) {
-		// Remaining count rounded up, e.g. slider 0.25 with target 10 shows 8 TO GO.
-		progressLabel.text = (Mathf.CeilToInt((1f - sliderValue) * goalInfo.target)).ToString() + " TO GO";
+		// Remaining count rounded up, e.g. slider 0.25 with target 10 shows 8 TO GO; the float
+		// error above a whole count (30.000002) is taken off first, so 20 of 50 shows 30 TO GO.
+		progressLabel.text = (Mathf.CeilToInt((1f - sliderValue) * goalInfo.target - 0.001f)).ToString() + " TO GO";
 		if (sliderValue > .9999f || (!goalInfo.ShouldUpdateProgressBar() && !showCurrentProgress)) {
 			progressLabel.text = string.Empty;
 		}
@@ -123,6 +124,7 @@ public class GoalStatusScript : MonoBehaviour {
 				// too low.
 				if (MainMenuDirectorScript.instance.emeraldPanelScript.RemoveEmeralds(700)) {
 					goalTrackerScript.SetGoalAsAchieved(GoalTrackerScript.GetCurrentLevel(), goalTrackerScript.GetGoal (GoalTrackerScript.GetCurrentLevel(), levelGoalNumber));
+					goalTrackerScript.WriteLevelGoals();
 					Init ();
 					progressSlider.sliderValue = 0f;
 					SetCompletedAndPriceSpritesBasedOnCurrentStatus();

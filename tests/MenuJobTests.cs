@@ -267,6 +267,7 @@ public class MenuJobTests
 			GoalTrackerScript tracker = GoalTrackerScript.GetInstance();
 			GoalTrackerScript.GetCurrentLevel();
 			tracker.UpdateAccumulationTypeGoal(2, GoalTrackerScript.Goal.NUM_MUMMIES_KILLED, null);
+			tracker.UpdateAccumulationTypeGoal(20, GoalTrackerScript.Goal.EMERALDS_COLLECTED, null);
 			tracker.ResetForGameplayStart();
 			SetEmeralds(1400);
 			game.Run("click PlayButton", "wait 1");
@@ -275,7 +276,7 @@ public class MenuJobTests
 			Assert.Contains("label  GoalsLevelLabel: LEVEL 1 GOALS", screen);
 			Assert.Contains("label  Goal0Description: Kill 5 mummies", screen);
 			Assert.Contains("label  Goal0ToGo: 3 TO GO", screen);
-			Assert.Contains("label  Goal1ToGo: 50 TO GO", screen);
+			Assert.Contains("label  Goal1ToGo: 30 TO GO", screen);
 			Assert.Contains("label  NextAwardName: 3 KEYS", screen);
 			Assert.Contains("sprite NextAwardSprite: submenu_shop_misc_icon_key", screen);
 
@@ -283,6 +284,7 @@ public class MenuJobTests
 			Assert.True(tracker.GoalIsCompleted(1, 0));
 			Assert.True(tracker.GoalIsCompleted(1, 1));
 			Assert.Equal(0, PlayerPrefs.GetInt("NumEmeralds"));
+			Assert.Contains("5@5@0@True@True@NUM_MUMMIES_KILLED:", PlayerPrefs.GetString("LevelGoals_1"));
 			screen = game.Screen();
 			Assert.Contains("sprite Goal0Completed: submenu_goals_completed", screen);
 			Assert.DoesNotContain("Goal0UnlockPrice", screen);
@@ -367,6 +369,8 @@ public class MenuJobTests
 			tracker.UpdateAccumulationTypeGoal(2, GoalTrackerScript.Goal.URNS_BROKEN, null);
 			tracker.WriteLevelGoals();
 			tracker.SetCurrentLevel(1);
+			FinishRun(0f, 0, 0, 1, GoalTrackerScript.Goal.COMPLETE_N_ROUNDS);
+			game.Run("wait 10", "click GameOverNextButton", "wait 1");
 			tracker.UpdateOverallPlayerStatValue(GoalTrackerScript.OverallPlayerStatID.LONGEST_RUN, 420f);
 			tracker.UpdateOverallPlayerStatValue(GoalTrackerScript.OverallPlayerStatID.MUMMIES_SLAIN, 12f);
 			EmeraldPanelScript.UpdateStoredEmeraldCount(1234);
@@ -393,8 +397,9 @@ public class MenuJobTests
 			Assert.False(slots[1].lockedPanel.gameObject.activeSelf);
 			Assert.True(slots[2].lockedPanel.gameObject.activeSelf);
 			Assert.Equal("submenu_equip_perk_btn", GameSession.Find<UISprite>("PerkSourceKEYBackground").spriteName);
-			game.Run("click GoalsTabButton");
-			Assert.Contains("label  GoalsLevelLabel: LEVEL 1 GOALS", game.Screen());
+			screen = game.Run("click GoalsTabButton", "screen");
+			Assert.Contains("label  GoalsLevelLabel: LEVEL 1 GOALS", screen);
+			Assert.Contains("sprite Goal2Completed: submenu_goals_completed", screen);
 		}
 	}
 
