@@ -625,7 +625,7 @@ public static class MenuScenes
 	}
 
 	// A clip with a length; its events are spread evenly over it, the last at its end.
-	static AnimationClip MakeClip(GameObject go, string name, float length, params string[] events)
+	public static AnimationClip MakeClip(GameObject go, string name, float length, params string[] events)
 	{
 		Animation anim = go.GetComponent<Animation>();
 		if (anim == null)

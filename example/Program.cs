@@ -5,7 +5,8 @@ using UnityEngine;
 
 // The start: does the host's part. It registers the three scenes, loads scene 0 and runs the
 // engine stand-in's frames on typed commands, one a line:
-//   wait SECONDS | click NAME | touch X Y SECONDS | tilt X Y Z | escape | screen | quit
+//   wait SECONDS | click NAME | touch X Y SECONDS | drag X1 Y1 X2 Y2 SECONDS | tilt X Y Z | escape |
+//   screenshots [FOLDER] | trailer DELAY IDLE | screen | quit
 public static class Program
 {
 	public static void RegisterScenes()
@@ -79,10 +80,28 @@ public static class Program
 			}
 			break;
 		case "touch":
-			Hold(new Vector2(Number(words, 1), Number(words, 2)), Number(words, 3));
+			Hold(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 1), Number(words, 2)), Number(words, 3));
+			break;
+		case "drag":
+			Hold(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)), Number(words, 5));
 			break;
 		case "tilt":
 			Host.acceleration = new Vector3(Number(words, 1), Number(words, 2), Number(words, 3));
+			break;
+		case "screenshots":
+			GameObject camera = new GameObject("ScreenShot");
+			UnityEngine.Object.DontDestroyOnLoad(camera);
+			ScreenShot shots = camera.AddComponent<ScreenShot>();
+			shots.folder = words.Length > 1 ? words[1] : Path.Combine(Host.persistentDataPath, shots.folder);
+			break;
+		case "trailer":
+			GameObject mummy = new GameObject("TrailerMummy");
+			UnityEngine.Object.DontDestroyOnLoad(mummy);
+			MenuScenes.MakeClip(mummy, "Mummy01Run", 1f);
+			MenuScenes.MakeClip(mummy, "Mummy01Idle", 1f);
+			TrailerAnimDelayScript trailer = mummy.AddComponent<TrailerAnimDelayScript>();
+			trailer.delayTime = Number(words, 1);
+			trailer.shouldPlayIdleAfter = Number(words, 2) != 0f;
 			break;
 		case "escape":
 			Host.PressKey(KeyCode.Escape);
@@ -94,7 +113,7 @@ public static class Program
 		case "quit":
 			return false;
 		default:
-			output.WriteLine("Commands: wait SECONDS | click NAME | touch X Y SECONDS | tilt X Y Z | escape | screen | quit");
+			output.WriteLine("Commands: wait SECONDS | click NAME | touch X Y SECONDS | drag X1 Y1 X2 Y2 SECONDS | tilt X Y Z | escape | screenshots [FOLDER] | trailer DELAY IDLE | screen | quit");
 			break;
 		}
 		return true;
@@ -117,16 +136,17 @@ public static class Program
 		return null;
 	}
 
-	// One finger held still at a screen point: it begins, stays, and ends on the last frame.
-	static void Hold(Vector2 position, float seconds)
+	// One finger at a screen point, moving steadily to the second (held still when they are the
+	// same): it begins, moves or stays, and ends on the last frame.
+	static void Hold(Vector2 from, Vector2 to, float seconds)
 	{
 		int frames = Math.Max(1, (int)Math.Ceiling(seconds * (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60)));
 		for (int i = 0; i < frames && !Host.quitRequested; i++)
 		{
 			Touch touch = new Touch();
-			touch.position = position;
+			touch.position = Vector2.Lerp(from, to, (float)i / Math.Max(1, frames - 1));
 			touch.fingerId = 0;
-			touch.phase = i == 0 ? TouchPhase.Began : (i == frames - 1 ? TouchPhase.Ended : TouchPhase.Stationary);
+			touch.phase = i == 0 ? TouchPhase.Began : (i == frames - 1 ? TouchPhase.Ended : (from == to ? TouchPhase.Stationary : TouchPhase.Moved));
 			Host.touches = new Touch[] { touch };
 			Host.Frame();
 		}

@@ -158,6 +158,13 @@ public class GameJobTests
 			game.Run("touch 100 360 0.5");
 			Assert.InRange(urn.transform.position.x, 4f, 7f);
 			Assert.NotEqual(0f, director.playerScript.transform.localRotation.z);
+
+			// Under the stick scheme a held finger steers by how far it has been dragged.
+			PlayerPrefs.SetInt("ControlScheme", (int)ControlCheckboxScript.CONTROL_SCHEME.STICK_CONTROL);
+			director.playerScript.UpdateControlScheme();
+			float x = urn.transform.position.x;
+			game.Run("wait 0.1", "drag 300 360 200 360 0.5");
+			Assert.InRange(urn.transform.position.x - x, 2.4f, 2.7f);
 		}
 	}
 

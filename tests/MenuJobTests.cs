@@ -407,6 +407,7 @@ public class MenuJobTests
 			Assert.Contains("OpenURL: https://www.facebook.com/", printed);
 			Assert.Contains("OpenURL: http://twitter.com/", printed);
 			Assert.Contains("OpenURL: http://mobile.studio.example/", printed);
+			Assert.DoesNotContain("Can Not Open Page", game.Run("wait 1", "screen"));
 			Assert.Contains("Social.ShowAchievementsUI", game.Run("click AchievementsButton"));
 			// The leaderboard goes to the native stand-in, which prints to stdout.
 			printed = game.Run("click LeaderboardsButton");
@@ -430,39 +431,22 @@ public class MenuJobTests
 	{
 		using (GameSession game = new GameSession())
 		{
-			GameObject tools = new GameObject("Tools");
-			ScreenShot shots = tools.AddComponent<ScreenShot>();
-			shots.folder = Path.Combine(game.prefsFolder, "Shots");
-			Directory.CreateDirectory(shots.folder);
-			Animation anim = tools.AddComponent<Animation>();
-			foreach (string name in new string[] { "Mummy01Run", "Mummy01Idle" })
-			{
-				AnimationClip clip = new AnimationClip();
-				clip.name = name;
-				clip.length = 0.5f;
-				clip.wrapMode = WrapMode.Once;
-				anim.AddClip(clip, name);
-				if (anim.clip == null)
-				{
-					anim.clip = clip;
-				}
-			}
-			anim.playAutomatically = false;
-			TrailerAnimDelayScript trailer = tools.AddComponent<TrailerAnimDelayScript>();
-			trailer.delayTime = 1f;
-			trailer.shouldPlayIdleAfter = true;
-
-			game.Run("wait 0.5");
+			string shots = Path.Combine(game.prefsFolder, "ScreenshotFolder");
+			Directory.CreateDirectory(shots);
+			game.Run("screenshots", "trailer 2 1", "wait 0.5");
+			Animation anim = GameSession.Find<Animation>("TrailerMummy");
 			Assert.False(anim.isPlaying);
-			string[] files = Directory.GetFiles(shots.folder + "1");
+			string[] files = Directory.GetFiles(shots + "1");
 			Assert.Equal(30, files.Length);
-			Assert.Empty(Directory.GetFiles(shots.folder));
-			Assert.True(File.Exists(Path.Combine(shots.folder + "1", Time.frameCount.ToString("D4") + " shot.png")));
-			game.Run("wait 0.6");
+			Assert.Empty(Directory.GetFiles(shots));
+			Assert.True(File.Exists(Path.Combine(shots + "1", Time.frameCount.ToString("D4") + " shot.png")));
+			Assert.Equal(1f / 25f, Time.deltaTime, 5);
+			game.Run("wait 0.5");
 			Assert.True(anim.IsPlaying("Mummy01Run"));
-			game.Run("wait 0.6");
+			game.Run("wait 0.5");
 			Assert.True(anim.IsPlaying("Mummy01Idle"));
-			Object.Destroy(tools);
+			Object.Destroy(GameSession.Find("ScreenShot"));
+			Object.Destroy(anim.gameObject);
 
 			// Back buttons on the left edge, the go button by the right, the counters in the corner.
 			Assert.Equal(new Vector3(490f, 360f, -200f), GameSession.Find("CurrencyDisplay").transform.localPosition);

@@ -61,7 +61,8 @@ namespace UnityEngine
 		internal static void Advance()
 		{
 			frameCount++;
-			dt = timeScale / Fps;
+			// While captureFramerate is above 0 each frame is 1/captureFramerate of time, as in Unity.
+			dt = timeScale / (captureFramerate > 0 ? captureFramerate : Fps);
 			time += dt;
 			realtimeSinceStartup += 1f / Fps;
 		}

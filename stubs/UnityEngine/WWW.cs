@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: WWW. file:// and jar:file://ARCHIVE!/ENTRY (an entry of a zip,
-// or ARCHIVE/ENTRY when ARCHIVE is a folder) are read at once; http(s) gets a real request.
+// or ARCHIVE/ENTRY when ARCHIVE is a folder) are read at once; http(s) stays pending, as a new
+// request is in Unity (error null, isDone false); it is never sent.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -12,13 +13,15 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
+		public bool isDone { get; private set; }
+		public float progress { get { return isDone ? 1f : 0f; } }
 		public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
 
 		public WWW(string url)
 		{
 			this.url = url;
+			if (url.StartsWith("http://") || url.StartsWith("https://")) return;
+			isDone = true;
 			try { bytes = Fetch(url); }
 			catch (Exception e) { error = e.Message; bytes = new byte[0]; }
 		}
@@ -41,13 +44,7 @@ namespace UnityEngine
 				}
 			}
 			if (url.StartsWith("file://")) return File.ReadAllBytes(Uri.UnescapeDataString(url.Substring("file://".Length)));
-			using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
-			{
-				client.Timeout = TimeSpan.FromSeconds(10);
-				System.Net.Http.HttpResponseMessage r = client.GetAsync(url).GetAwaiter().GetResult();
-				if (!r.IsSuccessStatusCode) throw new Exception((int)r.StatusCode + " " + r.ReasonPhrase);
-				return r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-			}
+			throw new NotSupportedException("Unsupported URL");
 		}
 	}
 }
