@@ -239,6 +239,8 @@ public class DirectorScript : MonoBehaviour {
 	public void StartGame()
 	{
 		runnerSpeed = origRunnerSpeed;
+		// A run that ended without the tally's NEXT leaves its round behind; each run starts its own.
+		GoalTrackerScript.GetInstance().ResetForGameplayStart();
 		FlurryAndroid.logEvent("PlayGame", true);
 	}
 

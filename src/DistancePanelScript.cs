@@ -105,9 +105,8 @@ public class DistancePanelScript : MonoBehaviour {
      * related to damageless str8 line runs.
      */
     private void UpdateAchievementGoals() {
-        // distanceTraveled already includes the boots multiplier, so this counts boosted distance
-        // twice while the perk is on.
-        float distToCount = distanceTraveled * bootsPerkMultiplier;
+        // distanceTraveled already includes the boots multiplier, so it is counted as it is.
+        float distToCount = distanceTraveled;
 
         // Only the distance gained since the last update is sent, so accumulation goals are not
         // counted twice.

@@ -131,7 +131,8 @@ public class PlayerScript : MonoBehaviour {
 		director.strafeAmt = 0.0f;
 		if (director.runnerSpeed > 0.0f)
 		{
-			switch (controlScheme)
+			// The tutorial's steps are met by touch, so it reads the touches as the touch scheme does.
+			switch (director.tutorialScript.InTutorialMode() ? ControlCheckboxScript.CONTROL_SCHEME.TOUCH_CONTROL : controlScheme)
 			{
 			case ControlCheckboxScript.CONTROL_SCHEME.STICK_CONTROL:
 				bool foundTouch = false;

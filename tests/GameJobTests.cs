@@ -90,6 +90,8 @@ public class GameJobTests
 	{
 		using (GameSession game = new GameSession())
 		{
+			// The tutorial is met by touch whatever scheme is saved.
+			PlayerPrefs.SetInt("ControlScheme", 2);
 			game.Run("click PlayButton", "wait 2");
 			TutorialScript tutorial = DirectorScript.instance.tutorialScript;
 			Assert.Contains("label  TutorialLabel: FLEEING WITH STOLEN TREASURE", game.Screen());
@@ -128,13 +130,16 @@ public class GameJobTests
 	{
 		using (GameSession game = new GameSession())
 		{
+			PlayerPrefs.SetInt("PerkEnabled_RUNNING_BOOTS", 1);
 			DirectorScript director = StartRun(game);
 			LevelTerrainSpawnControllerScript terrain = director.levelTerrainSpawnControllerScript;
 			game.Run("wait 2");
 			string screen = game.Screen();
 			Assert.Contains("label  CurrentLevelLabel: Current Level: DESERT DUNES", screen);
 			float distance = director.distancePanelScript.getCurrentDistance();
-			Assert.InRange(distance, 19f, 23f);
+			Assert.InRange(distance, 38f, 46f);
+			// Boots count once: the longest run is the distance shown.
+			Assert.Equal(distance, GoalTrackerScript.GetInstance().GetOverallPlayerStatValue(GoalTrackerScript.OverallPlayerStatID.LONGEST_RUN).val);
 			Assert.Contains("label  DistanceLabel: " + Mathf.FloorToInt(distance) + "m", screen);
 			Assert.Contains("Distance To Next Level: " + (int)(150 - distance), screen);
 			Assert.True(terrain.currentLevelPrefabs.Count >= 3);
@@ -337,6 +342,10 @@ public class GameJobTests
 			Assert.Equal(1, Application.loadedLevel);
 			Assert.Equal(2, PlayerPrefs.GetInt("ReturningFromGameplay"));
 			Assert.NotNull(MainMenuDirectorScript.instance);
+			// The next run starts its own round.
+			game.Run("click PlayButton", "wait 1", "click LoadingContinueButton");
+			WaitFor(game, delegate { return DirectorScript.instance.runnerSpeed > 0f; }, 5f);
+			Assert.Equal(0, Progress(GoalTrackerScript.Goal.DISTANCE));
 		}
 	}
 
@@ -345,11 +354,14 @@ public class GameJobTests
 	{
 		using (GameSession game = new GameSession())
 		{
+			// A quit run's round is left behind; the run counts only itself.
+			GoalTrackerScript.GetInstance().UpdateOverallPlayerStatValue(GoalTrackerScript.OverallPlayerStatID.LONGEST_RUN, 38f);
 			DirectorScript director = StartRun(game);
 			float rounds = GoalTrackerScript.GetInstance().GetOverallPlayerStatValue(GoalTrackerScript.OverallPlayerStatID.ROUNDS_COMPLETED).val;
 			game.Run("click PauseButton", "wait 0.5", "click RestartButton", "wait 0.5");
 			GameOverPanelScript gameOver = director.gameOverPanelScript;
 			Assert.Equal(0f, director.runnerSpeed);
+			int distance = Mathf.CeilToInt(director.distancePanelScript.getCurrentDistance());
 			Assert.Equal(1f, Time.timeScale);
 			Assert.True(gameOver.gameObject.activeSelf);
 			Assert.InRange(gameOver.background.alpha, 0.3f, 0.7f);
@@ -364,6 +376,7 @@ public class GameJobTests
 			Assert.Equal(1, PlayerPrefs.GetInt("ReturningFromGameplay"));
 			Assert.Contains("FlurryAndroid.endTimedEvent(PlayGame)", game.log.ToString());
 			Assert.Contains("label  DistanceDisplayTitle: DISTANCE", game.Screen());
+			Assert.Contains("label  DistanceDisplayValue: " + distance + "\n", game.Screen());
 		}
 	}
 }
