@@ -45,7 +45,10 @@ public static class GameScene
 		PlayerScript playerScript = cameraObject.AddComponent<PlayerScript>();
 		playerScript.director = director;
 		playerScript.TouchScreenEdgeWidthFraction = 4;
-		playerScript.TouchStrafeAmt = 12.0f;
+		// A quarter of a unit a frame at 60 frames, which floats add exactly: the rows of terrain
+		// pieces are laid from minPosX and wrap there, and a step that rounds puts their edges a
+		// hair either side of it when the player comes back to where the rows began.
+		playerScript.TouchStrafeAmt = 15.0f;
 		playerScript.earthQuakeAmt = 0.05f;
 		playerScript.OrigQuakeFadeOutTime = 2.0f;
 		playerScript.quakeMoveDirTimeMinOrig = 0.1f;
@@ -405,7 +408,9 @@ public static class GameScene
 		chest.basePlateScalePeriod = 1.0f;
 
 		director.swordPrefab = WeaponPickup("SwordPickup", WeaponPickupScript.Type.SWORD);
-		GameObject lightningRodPickup = WeaponPickup("LightningRodPickup", WeaponPickupScript.Type.LIGHTNING_STAFF);
+		// The rod moves itself, so it lies in the scene, not in a terrain piece: 400 ahead, inside
+		// SUN TEMPLE's halls, in their middle, off the player's path.
+		Object.Instantiate(WeaponPickup("LightningRodPickup", WeaponPickupScript.Type.LIGHTNING_STAFF), new Vector3(-2.5f, 0, 400), Quaternion.identity);
 
 		director.mummyPrefabs = new GameObject[] { Mummy(0, 2.0f), Mummy(1, 3.0f), Mummy(2, 2.0f), Mummy(3, 4.0f) };
 		director.mummyHitParticlePrefabs = new GameObject[] { HitParticles("MummyHitDust"), HitParticles("MummyHitBandages") };
@@ -414,7 +419,9 @@ public static class GameScene
 		director.plantPrefabs = new GameObject[] { Plant("DesertShrub"), Plant("PalmSapling") };
 
 		// Terrain pieces: 10 wide and 20 deep outside, three abreast; the temple's entrance spans the
-		// level, and its halls and exit come one at a time, in line.
+		// level, and its halls and exit come one at a time, in line. A hall is 4 deep, so the next is
+		// spawned 2 on (4 with BOOTS), and one always falls in the last 5 before the next level,
+		// where the exit takes its place.
 		GameObject dunes = TerrainPiece("DunesPiece", 10, 20);
 		GameObject ruins = TerrainPiece("RuinsPiece", 10, 20);
 		GameObject ruinsWall = Obj("RuinsPillar", ruins, 4, 0, 0);
@@ -426,14 +433,11 @@ public static class GameScene
 		GameObject templeIntro = TerrainPiece("TempleEntrance", 30, 20);
 		templeIntro.GetComponent<TerrainPrefabScript>().templeEntranceMarker = Obj("TempleEntranceMarker", templeIntro, 0, 0, 0);
 		GameObject templeEnd = TerrainPiece("TempleExit", 10, 20);
-		GameObject templeHall = TerrainPiece("TempleHall", 10, 20);
-		GameObject templeRodHall = TerrainPiece("TempleRodHall", 10, 20);
-		lightningRodPickup.transform.parent = templeRodHall.transform;
-		lightningRodPickup.transform.localPosition = Vector3.zero;
+		GameObject templeHall = TerrainPiece("TempleHall", 10, 4);
 
 		GameObject[] outdoors = { dunes, ruins };
 		GameObject[] foggy = { dunes, oasis };
-		GameObject[] temple = { templeHall, templeRodHall };
+		GameObject[] temple = { templeHall };
 		director.levelData = new DirectorScript.LevelData[] {
 			Level("DESERT DUNES", 150, DirectorScript.LevelType.BASELINE, outdoors, null, null, 0.25f),
 			Level("MISTY OASIS", 150, DirectorScript.LevelType.FOG, foggy, null, null, 0.3f),
@@ -755,7 +759,9 @@ public static class GameScene
 		eyes.AddComponent<MummyGlowingEyeScript>();
 
 		GameObject attackBox = Obj(prefix + "AttackBox", mummy);
-		Box(attackBox, new Vector3(0, 1, -1.5f), new Vector3(1.5f, 2, 2));
+		// It reaches 4.5 in front: the hit it starts lands hitLeanDelay later, 2 nearer at the
+		// runner's speed, before the body meets the player and kills.
+		Box(attackBox, new Vector3(0, 1, -2.5f), new Vector3(1.5f, 2, 4));
 
 		GameObject shadow = Obj(prefix + "Shadow", mummy);
 		shadow.AddComponent<MeshRenderer>();
@@ -810,7 +816,8 @@ public static class GameScene
 	{
 		GameObject go = Obj(name, null);
 		go.tag = "obstacle";
-		Box(go, new Vector3(0, 0.5f, 0), new Vector3(isWall ? 2.0f : 1.5f, 1, 1));
+		// A trap is wider than the player (1.5), so it is met off centre too, where it stuns.
+		Box(go, new Vector3(0, 0.5f, 0), new Vector3(isWall || isFatal ? 2.0f : 1.5f, 1, 1));
 		go.AddComponent<MeshRenderer>();
 		ObstacleScript obstacle = go.AddComponent<ObstacleScript>();
 		obstacle.isWall = isWall;

@@ -70,10 +70,10 @@ public static class MenuScenes
 		dropdown.rightOffset = 150f;
 		director.emeraldPanelScript = MakeEmeraldPanel(currencyDisplay, "Emerald", emeraldPrefab, nguiCamera);
 		GameObject keyPanelObject = Make(currencyDisplay, "KeyPanel");
-		keyPanelObject.transform.localPosition = new Vector3(0f, -60f, 0f);
 		keyPanelObject.AddComponent<UIPanel>();
 		director.keyPanelScript = keyPanelObject.AddComponent<KeyPanelScript>();
 		director.keyPanelScript.label = MakeCurrencyIndicator(keyPanelObject, "Key", "currency_key");
+		keyPanelObject.transform.localPosition = new Vector3(0f, -60f, 0f);
 		dropdown.items = new UIPanel[] { director.emeraldPanelScript.GetComponent<UIPanel>(), keyPanelObject.GetComponent<UIPanel>() };
 
 		MainMenuMainMenuPanelScript mainPanel = MakeMenuPanel<MainMenuMainMenuPanelScript>(uiRootObject, "MainPanel");

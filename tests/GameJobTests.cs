@@ -48,6 +48,19 @@ public class GameJobTests
 		return mummy.GetComponent<MummyScript>();
 	}
 
+	// From the leftmost piece's left edge to the rightmost piece's right edge.
+	internal static float RowsSpan(LevelTerrainSpawnControllerScript terrain)
+	{
+		float min = float.MaxValue, max = float.MinValue;
+		foreach (GameObject piece in terrain.currentLevelPrefabs)
+		{
+			TerrainPrefabScript pieceScript = piece.GetComponent<TerrainPrefabScript>();
+			min = Mathf.Min(min, pieceScript.minPoint.transform.position.x);
+			max = Mathf.Max(max, pieceScript.maxPoint.transform.position.x);
+		}
+		return max - min;
+	}
+
 	internal static int Progress(GoalTrackerScript.Goal goal)
 	{
 		return GoalTrackerScript.GetInstance().GetGoalInfo(GoalTrackerScript.GetCurrentLevel(), goal).currentProgress;
@@ -138,6 +151,9 @@ public class GameJobTests
 			Assert.Contains("label  DistanceLabel: " + Mathf.FloorToInt(distance) + "m", screen);
 			Assert.Contains("Distance To Next Level: " + (int)(150 - distance), screen);
 			Assert.True(terrain.currentLevelPrefabs.Count >= 3);
+			// Rows strafed round and back wrap in the same frame, so together they span three pieces.
+			game.Run("touch 1200 360 1.1", "touch 100 360 1.1");
+			Assert.Equal(30f, RowsSpan(terrain), 3);
 
 			// Pieces behind the player go back to their pool; the next level brings its fog.
 			WaitFor(game, delegate { return director.distancePanelScript.getCurrentDistance() > 155f; }, 20f);
@@ -156,7 +172,7 @@ public class GameJobTests
 			// Holding the left edge moves the world right and leans the camera.
 			GameObject urn = Place(director.urnPool, 30f);
 			game.Run("touch 100 360 0.5");
-			Assert.InRange(urn.transform.position.x, 4f, 7f);
+			Assert.InRange(urn.transform.position.x, 6f, 9f);
 			Assert.NotEqual(0f, director.playerScript.transform.localRotation.z);
 		}
 	}
@@ -198,6 +214,11 @@ public class GameJobTests
 			Place(director.debrisPools[0], 10f).GetComponent<ObstacleScript>().Reset(director.debrisPools[0]);
 			game.Run("wait 1.1");
 			Assert.True(director.playerScript.IsStunned());
+			GameObject trap = Place(director.debrisPools[2], 10f);
+			trap.transform.position += new Vector3(1.6f, 0f, 0f);
+			trap.GetComponent<ObstacleScript>().Reset(director.debrisPools[2]);
+			game.Run("wait 1.2");
+			Assert.True(director.playerScript.IsStunned() && director.runnerSpeed > 0f && trap.transform.position.x > 3f);
 			Place(director.debrisPools[2], 10f).GetComponent<ObstacleScript>().Reset(director.debrisPools[2]);
 			game.Run("wait 1.2");
 			Assert.Equal(0f, director.runnerSpeed);
@@ -218,6 +239,7 @@ public class GameJobTests
 
 			MummyScript mummy = PlaceMummy(director.mummyPools[1], 20f);
 			WaitFor(game, delegate { return director.playerScript.IsStunned(); }, 4f);
+			Assert.True(director.runnerSpeed > 0f);
 			Assert.Equal(MummyScript.MummyState.attacking, mummy.state);
 			Assert.Equal((emeralds - 2).ToString(), director.emeraldPanelScript.label.text);
 			Assert.Contains("sprite DamageOverlaySprite: hud_damage", game.Screen());
@@ -331,7 +353,7 @@ public class GameJobTests
 			Assert.True(director.distancePanelScript.getCurrentDistance() > distance);
 			GameObject urn = Place(director.urnPool, 30f);
 			game.Run("tilt -3 0 0", "wait 0.5", "tilt 0 0 0");
-			Assert.InRange(urn.transform.position.x, 4f, 7f);
+			Assert.InRange(urn.transform.position.x, 6f, 9f);
 
 			game.Run("click PauseButton", "wait 0.5", "click QuitButton", "wait 1");
 			Assert.Equal(1, Application.loadedLevel);

@@ -293,11 +293,11 @@ public class GameRuleTests
 			// 100 px it steers 100 / 640 a frame. A touch on the right half fires.
 			GameObject urn = GameJobTests.Place(director.urnPool, 30f);
 			Touches(1, new Vector2(300, 360));
-			Assert.Equal(0.2f, urn.transform.position.x, 3);
+			Assert.Equal(0.25f, urn.transform.position.x, 3);
 			Touches(10, new Vector2(300, 360));
-			Assert.Equal(0.2f, urn.transform.position.x, 3);
+			Assert.Equal(0.25f, urn.transform.position.x, 3);
 			Touches(10, new Vector2(200, 360), new Vector2(1000, 360));
-			Assert.Equal(0.2f + 10 * 100f / 640f, urn.transform.position.x, 3);
+			Assert.Equal(0.25f + 10 * 100f / 640f, urn.transform.position.x, 3);
 			Assert.Equal("7", director.ammoPanelScript.label.text);
 
 			// A wall the player runs into pushes the world aside; a plant is passed and pooled.
@@ -344,20 +344,23 @@ public class GameRuleTests
 			game.Run("wait 2.5");
 			Assert.Null(GameSession.Find("IntroTemple"));
 
-			// Three times the speed, in step with the distance, to reach the temple sooner.
-			distancePanel.distanceTraveledPerSecond = 30f;
-			director.runnerSpeed = director.origRunnerSpeed = 30f;
-			GameJobTests.WaitFor(game, delegate { return distancePanel.getCurrentDistance() > 310f; }, 12f);
+			GameJobTests.WaitFor(game, delegate { return distancePanel.getCurrentDistance() > 310f; }, 35f);
 			Assert.Equal(1, GameJobTests.Progress(GoalTrackerScript.Goal.TEMPLES_ENTERED));
 			// The interior fades in only once the entrance is passed.
 			Assert.Equal(0f, terrain.currentEnviromentStateFadeAmt);
 			Assert.Equal(terrain.FogFogAmt, RenderSettings.fogDensity);
-			for (int frames = 0; LightningRodPickupAhead() == null; frames++)
+			GameObject rod;
+			for (int frames = 0; (rod = LightningRodPickupAhead()) == null; frames++)
 			{
-				Assert.True(frames < 300);
+				Assert.True(frames < 600);
 				Host.Frame();
 			}
-			game.Run("touch 100 360 0.25", "wait 0.5");
+			// The rod in the temple moves itself, at the runner's speed, and is picked up.
+			float rodZ = rod.transform.position.z;
+			Host.Frame();
+			Assert.Equal(rodZ - director.runnerSpeed / 60f, rod.transform.position.z, 3);
+			game.Run("touch 100 360 0.15", "wait 1");
+			Assert.Contains("FlurryAndroid.logEvent(PlayerPickedUpLightningRod)", game.log.ToString());
 			Assert.True(terrain.currentEnviromentStateFadeAmt > 0f);
 			Assert.Equal(WeaponParentScript.Weapons.LightningRod, director.weaponParentScript.GetCurrentWeapon());
 			Assert.Contains("sprite HudObtainLightningRodIcon: hud_obtained_lightning_rod", game.Screen());
@@ -365,9 +368,9 @@ public class GameRuleTests
 			// The exit comes in line with the halls, and leaving counts the temple survived.
 			goals.SetCurrentLevel(5);
 			GameJobTests.WaitFor(game, delegate { return distancePanel.getCurrentDistance() > 440f; }, 6f);
-			Assert.InRange(RenderSettings.fogDensity, terrain.FogFogAmt + 0.005f, terrain.InteriorFogAmt);
-			Assert.InRange(director.enviromentAudioSources[2].audioSource.volume, 0.2f, 0.5f);
-			Assert.InRange(director.enviromentAudioSources[0].audioSource.volume, 0.1f, 0.4f);
+			Assert.Equal(terrain.InteriorFogAmt, RenderSettings.fogDensity);
+			Assert.Equal(director.enviromentAudioSources[2].maxVolume, director.enviromentAudioSources[2].audioSource.volume);
+			Assert.Equal(0f, director.enviromentAudioSources[0].audioSource.volume);
 			while (distancePanel.getCurrentDistance() < 449.5f)
 			{
 				Host.Frame();
@@ -385,7 +388,7 @@ public class GameRuleTests
 			Assert.InRange(terrain.sandStormParticles.emissionRate, 850f, 1100f);
 			Assert.InRange(director.enviromentAudioSources[1].audioSource.volume, 0.3f, 0.6f);
 			Assert.True(terrain.skyMaterial.GetFloat("_ScrollX") - scroll > 3f * terrain.BaselineEnviromentProperties.BaseTexScrollSpeedX);
-			GameJobTests.WaitFor(game, delegate { return distancePanel.getCurrentDistance() > 601f; }, 6f);
+			GameJobTests.WaitFor(game, delegate { return distancePanel.getCurrentDistance() > 601f; }, 15f);
 			Assert.Equal(1, GameJobTests.Progress(GoalTrackerScript.Goal.SANDSTORMS_SURVIVED));
 		}
 	}

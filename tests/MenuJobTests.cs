@@ -474,6 +474,7 @@ public class MenuJobTests
 			game.Run("wait 0.1");
 			Assert.True(icon.localPosition.x < iconX);
 			Assert.True(GameSession.Find("EmeraldCount").transform.localPosition.x > icon.localPosition.x + 20f + 10f);
+			Assert.True(GameSession.Find("KeyCount").transform.position.y < GameSession.Find("EmeraldCount").transform.position.y - 0.1f);
 			game.Run("click SettingsButton", "wait 1");
 			Assert.Equal(-16f / 9f, GameSession.Find("SettingsBackButton").transform.position.x, 3);
 			PlayerPrefs.SetInt("PlayerLevel", 1);
