@@ -80,7 +80,8 @@ public static class Program
 			}
 			break;
 		case "touch":
-			Hold(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 1), Number(words, 2)), Number(words, 3));
+			Vector2 at = new Vector2(Number(words, 1), Number(words, 2));
+			Hold(at, at, Number(words, 3));
 			break;
 		case "drag":
 			Hold(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)), Number(words, 5));
