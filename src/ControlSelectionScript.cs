@@ -14,9 +14,9 @@ public class ControlSelectionScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		playerPrefName = (ControlSelectionScript.CONTROL_SCHEME) PlayerPrefs.GetInt( controlPlayerPrefKeyString, 0 );
-		// The stored value minus one indexes controlImageNames, so a stored 0 gives index -1 and
-		// throws.
+		// With no choice saved yet the selector shows touch, the scheme the menu stores first.
+		playerPrefName = (ControlSelectionScript.CONTROL_SCHEME) PlayerPrefs.GetInt( controlPlayerPrefKeyString, (int) ControlSelectionScript.CONTROL_SCHEME.TOUCH_CONTROL );
+		// The stored value minus one indexes controlImageNames.
 		int playerPrefIndex = ((int) playerPrefName) - 1;
 		image.spriteName = controlImageNames[ playerPrefIndex ];
 	}

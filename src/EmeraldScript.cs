@@ -37,9 +37,8 @@ public class EmeraldScript : MonoBehaviour {
 	}
 	public void FlyToEmeraldCounter(Vector3 startPos, Vector3 EmeraldTarget, float delay, float emValIn = 1f) {
 		emVal = emValIn;
-		// The path is timed from now, not from when the delay ends, so the delay also eats into
-		// the flight and a delay as long as the flight makes it finish almost at once.
-		tempPath = PolynomialPath.CurveFlyToTarget(EmeraldTarget, startPos, MoveSpeed, Time.time);
+		// The path is timed from when the delay ends, so each gem flies the whole curve.
+		tempPath = PolynomialPath.CurveFlyToTarget(EmeraldTarget, startPos, MoveSpeed, Time.time + delay);
 		Invoke ("assignPath", delay);
 	}
 	private void assignPath() {

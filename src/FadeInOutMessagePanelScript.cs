@@ -31,8 +31,8 @@ public class FadeInOutMessagePanelScript : MonoBehaviour
         switch (currentState)
         {
             case State.FadingIn:
-                // Fade-in runs up to full alpha, then jumps to startAlpha when holding starts.
-                alpha = 1 - (currentTimeLeft / fadeInTime);
+                // Fade-in runs up to startAlpha, which holding then keeps.
+                alpha = startAlpha * (1 - (currentTimeLeft / fadeInTime));
                 if (currentTimeLeft < 0)
                 {
                     alpha = startAlpha;

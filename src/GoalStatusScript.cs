@@ -9,8 +9,8 @@ public class GoalStatusScript : MonoBehaviour {
 	public UILabel title;
 	public UILabel description;
 	/// <summary>
-	/// delayTime stays near this value until a not-completed card sets a real delay, so values
-	/// above 5000 mean no delay is active.
+	/// delayTime stays near this value while no not-completed card's delay runs (a completed card
+	/// sets it back), so values above 5000 mean no delay is active.
 	/// </summary>
 	const float arbitraryLargeNumber = 10000f;
 	float delayTime = arbitraryLargeNumber;
@@ -178,6 +178,7 @@ public class GoalStatusScript : MonoBehaviour {
 			if (goalInfo.achieved && !goalInfo.previouslyAchieved) {
 				animation.Play("GoalDisplayCompletedAnim");
 				MainMenuDirectorScript.PlaySoundEffect(MainMenuDirectorScript.instance.goalAppearClip);
+				delayTime = arbitraryLargeNumber;
 			} else {
 				delayTime = NotCompletedDelay;
 			}

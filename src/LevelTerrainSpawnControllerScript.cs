@@ -104,6 +104,7 @@ public class LevelTerrainSpawnControllerScript : MonoBehaviour {
 		nextRandomObjectSpawnDistance = 0.0f;
 		
 		currentLevelPrefabs = new ArrayList();
+		templeEndShown = false;
 		
 		// Both remembered types start at level 0's type, so the first frame sees no transition and
 		// raises no goals.

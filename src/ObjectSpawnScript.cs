@@ -70,13 +70,12 @@ public class ObjectSpawnScript : MonoBehaviour {
         {
             return;
         }
-        // Weighted pick: the loop stops at the first index whose running sum reaches randNum; e.g.
-        // weights 1,2 and randNum 1.5 give index 1.
+        // Weighted pick: the loop stops at the first index whose running sum passes randNum; e.g.
+        // weights 1,2 and randNum 1.5 give index 1. A roll of 0 goes on to the first weighted
+        // index, and one past the weight total stops at the last index.
         float randNum = Random.Range(0, currentLevelData.mummyProbabilitiesSum);
         int i = -1;
-        // The increment reads the weight at the updated index, so when randNum exceeds the weight
-        // total it can index past the array end.
-        for (float accum = 0; randNum > accum && i < currentLevelData.mummyProbabilites.Length; ++i, accum += currentLevelData.mummyProbabilites[i]) ; //exit at the first idx that the random num is greater than
+        for (float accum = 0; (randNum > accum || accum == 0) && i < currentLevelData.mummyProbabilites.Length - 1; ++i, accum += currentLevelData.mummyProbabilites[i]) ; //exit at the first idx that the random num is greater than
         GameObjectPool pool = DirectorScript.instance.mummyPools[i];
         GameObject theMummy = pool.GetObject();
         theMummy.transform.position = transform.position + new Vector3(0f, 1.1f, 0f);

@@ -59,7 +59,7 @@ public class PlayerScript : MonoBehaviour {
 
 	Vector3 setStrafeAmt;
 
-	int stickControlTouchId;
+	int stickControlTouchId = -1;
 	Vector2 stickControlTouchDownPos;
 
 	/// <summary>
@@ -143,11 +143,11 @@ public class PlayerScript : MonoBehaviour {
 					// is ignored while one is held.
 					if (thisTouch.position.x < Screen.width / 2 && stickControlTouchId == -1)
 					{
-						// On the claiming frame touchPos stays at zero, so strafe is computed from
-						// the down position against the origin for that one frame.
+						// On the claiming frame the touch is where it went down, so no strafe yet.
 						foundTouch = true;
 						stickControlTouchId = thisTouch.fingerId;
 						stickControlTouchDownPos = thisTouch.position;
+						touchPos = thisTouch.position;
 					}
 					else if(thisTouch.fingerId == stickControlTouchId)
 					{

@@ -49,8 +49,10 @@ public class PolynomialPath  {
 		// The sideways offset is at most a fifth of the distance, e.g. at most 2 units over a
 		// distance of 10.
 		float deflectionDistance = Random.Range (-toTarget.magnitude / 5, toTarget.magnitude / 5);
+		// The perpendicular below points up for a target to the right and down for one to the left,
+		// so the sign follows the target's side to keep the bend downward.
 		if (onlyDeflectDown) {
-			deflectionDistance = Random.Range (-toTarget.magnitude / 5, -toTarget.magnitude /10);
+			deflectionDistance = Random.Range (-toTarget.magnitude / 5, -toTarget.magnitude /10) * Mathf.Sign (toTarget.x);
 		}
 		// Rotating 90 degrees about z gives the in-plane perpendicular, so the midpoint is pushed
 		// to one side to bend the curve.

@@ -117,6 +117,7 @@ public class TutorialScript : MonoBehaviour {
 	public void TransitionHandAnimationsInAndOut() {
 		if (tutorialStatesMet[(int)state] == true) {
 				//animate shit
+			TutorialState metState = state;
 			if (tutorialLabel.ShowSelf(false)) {  //if ready to animate out the hands
 
 				state = (TutorialState)(((int)state + 1)); //proceed state
@@ -126,13 +127,13 @@ public class TutorialScript : MonoBehaviour {
 				introTextShownTime = introTextsShowTime;
 			}
 
-				//doesn't work, new state happens immediately and you never see the transition...
-			if (state == TutorialState.TAP_LEFT) {
+				//the hand of the state just met goes down, even once the state has moved on above
+			if (metState == TutorialState.TAP_LEFT) {
 				tutorialHandScript.ChangeState(TutorialMeshAnimationScript.TutorialMeshState.LEFT_MOVINGDOWN);
 
-			} if (state == TutorialState.TAP_RIGHT) {
+			} if (metState == TutorialState.TAP_RIGHT) {
 				tutorialHandScript.ChangeState(TutorialMeshAnimationScript.TutorialMeshState.RIGHT_MOVINGDOWN );
-			} if (state == TutorialState.FIRE_GUN) {
+			} if (metState == TutorialState.FIRE_GUN) {
 				tutorialHandScript.ChangeState(TutorialMeshAnimationScript.TutorialMeshState.CENTER_MOVINGDOWN);
 			}
 

@@ -83,7 +83,7 @@ public class WeaponParentScript : MonoBehaviour
 
     /// <summary>
     /// Rebuilds the list from PlayerPrefs flags keyed by enum name. The sword is always appended
-    /// last, and again if it was unlocked.
+    /// last and only there; None is left out (unlocking all weapons sets both their flags).
     /// </summary>
     public static void RefreshAvailableWeapons()
     {
@@ -91,7 +91,7 @@ public class WeaponParentScript : MonoBehaviour
         foreach (int enu in System.Enum.GetValues(typeof(WeaponParentScript.Weapons)))
         {
             WeaponParentScript.Weapons weaponNum = (WeaponParentScript.Weapons)enu;
-            if (PlayerPrefs.GetInt(weaponNum.ToString(), 0) > 0)
+            if (weaponNum != Weapons.Sword && weaponNum != Weapons.None && PlayerPrefs.GetInt(weaponNum.ToString(), 0) > 0)
             {
                 availableWeapons.Add(weaponNum);
             }

@@ -284,7 +284,7 @@ public class WeaponScript : MonoBehaviour
 				director.effectsAudioSource.PlayOneShot( director.weaponFireClips[(int) weaponType] );
 			}
 		}
-		else if( weaponType == WeaponParentScript.Weapons.Sword )
+		else if( weaponType == WeaponParentScript.Weapons.Sword && director.sfxEnabled )
 		{
 			director.effectsAudioSource.PlayOneShot( swordMissClip );
 		}

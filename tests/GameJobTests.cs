@@ -185,7 +185,7 @@ public class GameJobTests
 			director.playerScript.UpdateControlScheme();
 			float x = urn.transform.position.x;
 			game.Run("wait 0.1", "drag 300 360 200 360 0.5");
-			Assert.InRange(urn.transform.position.x - x, 2.4f, 2.7f);
+			Assert.InRange(urn.transform.position.x - x, 2.2f, 2.5f);
 		}
 	}
 

@@ -289,15 +289,15 @@ public class GameRuleTests
 			director.weaponParentScript.AddGunAmmo(WeaponParentScript.Weapons.Pistol);
 			game.Run("wait 0.5");
 
-			// The left half's first touch claims the stick; held still it steers no more; dragged
-			// 100 px it steers 100 / 640 a frame. A touch on the right half fires.
+			// The left half's first touch claims the stick, steering neither then nor held still;
+			// dragged 100 px it steers 100 / 640 a frame. A touch on the right half fires.
 			GameObject urn = GameJobTests.Place(director.urnPool, 30f);
 			Touches(1, new Vector2(300, 360));
-			Assert.Equal(0.25f, urn.transform.position.x, 3);
+			Assert.Equal(0f, urn.transform.position.x, 3);
 			Touches(10, new Vector2(300, 360));
-			Assert.Equal(0.25f, urn.transform.position.x, 3);
+			Assert.Equal(0f, urn.transform.position.x, 3);
 			Touches(10, new Vector2(200, 360), new Vector2(1000, 360));
-			Assert.Equal(0.25f + 10 * 100f / 640f, urn.transform.position.x, 3);
+			Assert.Equal(10 * 100f / 640f, urn.transform.position.x, 3);
 			Assert.Equal("7", director.ammoPanelScript.label.text);
 
 			// A wall the player runs into pushes the world aside; a plant is passed and pooled.

@@ -208,6 +208,8 @@ public class MenuRuleTests
 			{
 				Assert.Equal(1, PlayerPrefs.GetInt(weapon.ToString()));
 			}
+			// A run's weapons then count each weapon once: the sword once, None not at all.
+			Assert.Equal(WeaponParentScript.GetNumWeapons(), WeaponParentScript.GetNumWeaponsAvaliable(true));
 			// Keys with too few emeralds: nothing, and no popup.
 			game.Run("click KeysButton", "click Buy10Keys", "wait 0.5");
 			Assert.Equal(0, KeyPanelScript.GetNumKeys());
