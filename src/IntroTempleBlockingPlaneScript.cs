@@ -24,9 +24,9 @@ public class IntroTempleBlockingPlaneScript : MonoBehaviour {
 	
 	private void SetFogColor()
 	{
-		Color col1 = RenderSettings.fogColor;
-		col1.a = fogAmt;
-		fadeMat.SetColor( "_FogColor", col1 );
+		Color fogColor = RenderSettings.fogColor;
+		fogColor.a = fogAmt;
+		fadeMat.SetColor( "_FogColor", fogColor );
 	}
 	
 	void Update () {

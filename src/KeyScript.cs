@@ -40,9 +40,9 @@ public class KeyScript : MonoBehaviour
 		// The offset swings between 0 and 2*vertOffsetAmt. When it is at the top, the base plate
 		// shrinks to basePlateMinScale; when it is at the bottom, the plate reaches MinScale plus
 		// ScaleAmt. A vertOffsetAmt of 0 causes a divide by zero.
-		float vertOffsetAmount1 = Mathf.Sin( ( time / vertOffsetPeriod ) * Mathf.PI * 2.0f ) * vertOffsetAmt + vertOffsetAmt;
-		key.transform.localPosition = new Vector3( 0.0f, vertOffsetAmount1, 0.0f) ;
-		basePlate.transform.localScale = Vector3.one * ( ( 1.0f - vertOffsetAmount1 / ( 2.0f * vertOffsetAmt) ) * basePlateScaleAmt + basePlateMinScale);
+		float vertOffset = Mathf.Sin( ( time / vertOffsetPeriod ) * Mathf.PI * 2.0f ) * vertOffsetAmt + vertOffsetAmt;
+		key.transform.localPosition = new Vector3( 0.0f, vertOffset, 0.0f) ;
+		basePlate.transform.localScale = Vector3.one * ( ( 1.0f - vertOffset / ( 2.0f * vertOffsetAmt) ) * basePlateScaleAmt + basePlateMinScale);
 	}
 	
 	public static void AddKey()

@@ -622,19 +622,19 @@ public class LevelTerrainSpawnControllerScript : MonoBehaviour {
 	//disables objects in prefabs we dont want to be processed
 	private void RecursiveSetObstacleScriptToDisableAndResetSpawnScripts(Transform transform)
 	{
-		ObstacleScript objScript = transform.gameObject.GetComponent<ObstacleScript>();
-		if(objScript != null)
+		ObstacleScript obstacleScript = transform.gameObject.GetComponent<ObstacleScript>();
+		if(obstacleScript != null)
 		{
-			objScript.isPartOfLevelPrefab = true;
+			obstacleScript.isPartOfLevelPrefab = true;
 		}
 		
 		
 		foreach(Transform child in transform)
 		{
-			objScript = child.gameObject.GetComponent<ObstacleScript>();
-			if(objScript != null)
+			obstacleScript = child.gameObject.GetComponent<ObstacleScript>();
+			if(obstacleScript != null)
 			{
-				objScript.isPartOfLevelPrefab = true;
+				obstacleScript.isPartOfLevelPrefab = true;
 			}
 			
 			ObjectSpawnScript spawnScript = child.gameObject.GetComponent<ObjectSpawnScript>();
@@ -687,12 +687,12 @@ public class LevelTerrainSpawnControllerScript : MonoBehaviour {
 		
 		for(int i = 0; i < currentLevelPrefabs.Count; i++)
 		{
-			GameObject newTerrainPrefab = (GameObject)currentLevelPrefabs[i];
-			TerrainPrefabScript terrainPrefabScript = newTerrainPrefab.GetComponent<TerrainPrefabScript>();
+			GameObject terrainPrefab = (GameObject)currentLevelPrefabs[i];
+			TerrainPrefabScript terrainPrefabScript = terrainPrefab.GetComponent<TerrainPrefabScript>();
 			
 			// Pieces are returned to their pool once 1.5 depths behind z 0; i is stepped back
 			// because RemoveAt moves later entries down.
-			if(newTerrainPrefab.transform.position.z < -terrainPrefabScript.GetDepth()*1.5f)
+			if(terrainPrefab.transform.position.z < -terrainPrefabScript.GetDepth()*1.5f)
 			{
 				//remove object
 				
@@ -704,14 +704,14 @@ public class LevelTerrainSpawnControllerScript : MonoBehaviour {
 					this.templeEntraceMarker = null;
 				}
 				
-				terrainPrefabScript.poolToReturnTo.ReturnObject(newTerrainPrefab);
+				terrainPrefabScript.poolToReturnTo.ReturnObject(terrainPrefab);
 				i--;
 			}
 			else
 			{
 				//update object
-				newTerrainPrefab.transform.position -= new Vector3(0, 0, 1)*Time.deltaTime*director.runnerSpeed;
-				newTerrainPrefab.transform.localPosition += new Vector3(director.strafeAmt, 0, 0);
+				terrainPrefab.transform.position -= new Vector3(0, 0, 1)*Time.deltaTime*director.runnerSpeed;
+				terrainPrefab.transform.localPosition += new Vector3(director.strafeAmt, 0, 0);
 				
 				if(terrainPrefabScript.maxPoint.transform.position.x > maxX)
 				{
@@ -731,16 +731,16 @@ public class LevelTerrainSpawnControllerScript : MonoBehaviour {
 			//get "wrap around" back in bounds
 			for(int i = 0; i < currentLevelPrefabs.Count; i++)
 			{
-				GameObject newTerrainPrefab = (GameObject)currentLevelPrefabs[i];
-				TerrainPrefabScript terrainPrefabScript = newTerrainPrefab.GetComponent<TerrainPrefabScript>();
+				GameObject terrainPrefab = (GameObject)currentLevelPrefabs[i];
+				TerrainPrefabScript terrainPrefabScript = terrainPrefab.GetComponent<TerrainPrefabScript>();
 				
 				if(terrainPrefabScript.minPoint.transform.position.x < director.minPosX)
 				{
-					newTerrainPrefab.transform.localPosition = new Vector3(maxX + terrainPrefabScript.GetLeftXOffsetFromCenter(), newTerrainPrefab.transform.localPosition.y, newTerrainPrefab.transform.localPosition.z);
+					terrainPrefab.transform.localPosition = new Vector3(maxX + terrainPrefabScript.GetLeftXOffsetFromCenter(), terrainPrefab.transform.localPosition.y, terrainPrefab.transform.localPosition.z);
 				}
 				else if(terrainPrefabScript.maxPoint.transform.position.x > director.maxPosX + terrainPrefabScript.GetRightXOffsetFromCenter())
 				{
-					newTerrainPrefab.transform.localPosition = new Vector3(minX - terrainPrefabScript.GetLeftXOffsetFromCenter(), newTerrainPrefab.transform.localPosition.y, newTerrainPrefab.transform.localPosition.z);
+					terrainPrefab.transform.localPosition = new Vector3(minX - terrainPrefabScript.GetLeftXOffsetFromCenter(), terrainPrefab.transform.localPosition.y, terrainPrefab.transform.localPosition.z);
 				}
 			}
 		}

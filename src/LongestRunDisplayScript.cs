@@ -55,9 +55,9 @@ public class LongestRunDisplayScript : MonoBehaviour {
 				transitionState = TransitionState.FADING_IN;
 				alpha = 0;
 				stateTime = fadeTime;
-				// Cycles stat IDs by enum value; once the value reaches 3 it jumps to LONGEST_RUN,
-				// otherwise it steps to the next ID.
-				if( (int)state >= 3) {
+				// Cycles stat IDs by enum value; once it reaches EMERALDS_COLLECTED it jumps to
+				// LONGEST_RUN, otherwise it steps to the next ID.
+				if( state >= GoalTrackerScript.OverallPlayerStatID.EMERALDS_COLLECTED) {
 					state = GoalTrackerScript.OverallPlayerStatID.LONGEST_RUN;
 				} else {
 					state = state+1;
@@ -69,14 +69,14 @@ public class LongestRunDisplayScript : MonoBehaviour {
 		numericDisplay.alpha = alpha;
 
 		//update text
-		GoalTrackerScript.OverallPlayerStat val =GoalTrackerScript.GetInstance().GetOverallPlayerStatValue(state);
+		GoalTrackerScript.OverallPlayerStat stat =GoalTrackerScript.GetInstance().GetOverallPlayerStatValue(state);
 		// Stats without a name leave the previous text showing.
-		if( val.name != null) {
-			titleLabel.text = val.name;
+		if( stat.name != null) {
+			titleLabel.text = stat.name;
 			if( state == GoalTrackerScript.OverallPlayerStatID.TOTAL_DISTANCE || state == GoalTrackerScript.OverallPlayerStatID.LONGEST_RUN ) {
-				numericDisplay.text = Mathf.FloorToInt(val.val)+"m";
+				numericDisplay.text = Mathf.FloorToInt(stat.val)+"m";
 			} else {
-				numericDisplay.text = Mathf.FloorToInt(val.val)+"";
+				numericDisplay.text = Mathf.FloorToInt(stat.val)+"";
 			}
 		}
 	}

@@ -163,11 +163,11 @@ public class MainMenuGameOverPanelScript : MainMenuPanelScript {
 	public void ShowLevelCompletedAwardPopupAndGiveAward() {
 		int currentLevel = GoalTrackerScript.GetCurrentLevel();
 		
-		GoalTrackerScript.LevelAwardDescriptionStruct laDescript = GoalTrackerScript.GetInstance().GiveAwardForLevel(currentLevel-1);
+		GoalTrackerScript.LevelAwardDescriptionStruct awardDescription = GoalTrackerScript.GetInstance().GiveAwardForLevel(currentLevel-1);
 		MainMenuDirectorScript.instance.UpdateKeyPanels();
 		
-		if( laDescript.description != null ) {
-			MainMenuDirectorScript.instance.levelUnlockedPopupPanelScript.ShowPopup(laDescript.title, laDescript.description, "CONTINUE", string.Empty, null, false,laDescript.atlas,laDescript.spriteName);
+		if( awardDescription.description != null ) {
+			MainMenuDirectorScript.instance.levelUnlockedPopupPanelScript.ShowPopup(awardDescription.title, awardDescription.description, "CONTINUE", string.Empty, null, false,awardDescription.atlas,awardDescription.spriteName);
 		}
 
 		MainMenuDirectorScript.PlaySoundEffect(MainMenuDirectorScript.instance.achievementUnlockedClip);
@@ -195,9 +195,9 @@ public class MainMenuGameOverPanelScript : MainMenuPanelScript {
 				if( stateTimer >= 0.0f && preformLabelIncrementAndCheckStateTransition(stateTimer, 500, totalLabel, totalEmeralds)) {
 					
 					EmeraldPanelScript.OptValues opt = new EmeraldPanelScript.OptValues();
-					Vector3 mummiesKilledDisplayOffset = new Vector3(0,-0.3f,0);
-					opt.startPosLeft = director.nguiCamera.WorldToViewportPoint(totalLabel.transform.position+mummiesKilledDisplayOffset);
-					opt.startPosRight = director.nguiCamera.WorldToViewportPoint(totalLabel.transform.position+mummiesKilledDisplayOffset);
+					Vector3 totalLabelOffset = new Vector3(0,-0.3f,0);
+					opt.startPosLeft = director.nguiCamera.WorldToViewportPoint(totalLabel.transform.position+totalLabelOffset);
+					opt.startPosRight = director.nguiCamera.WorldToViewportPoint(totalLabel.transform.position+totalLabelOffset);
 					
 					
 					// Granted amount is the computed reward plus emeralds picked up during the

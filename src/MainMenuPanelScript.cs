@@ -49,8 +49,8 @@ public class MainMenuPanelScript : MonoBehaviour {
 			if (widgets == null) {
 				widgets = GetAllChildWidgets(transform);
 			}
-			foreach (UIWidget go in widgets) {
-				go.alpha = 0f;
+			foreach (UIWidget widget in widgets) {
+				widget.alpha = 0f;
 			}
 		}
 	}
@@ -84,8 +84,8 @@ public class MainMenuPanelScript : MonoBehaviour {
 				transparentAdjustableColorGameObject.renderer.material.SetColor("_MainTexColor", new Color(origColor.r, origColor.g, origColor.b, currentAlpha));
 			}
 			if (widgets != null) {
-				foreach (UIWidget go in widgets) {
-					go.alpha = currentAlpha;
+				foreach (UIWidget widget in widgets) {
+					widget.alpha = currentAlpha;
 				}	
 			}
 			previousAlpha = currentAlpha;

@@ -20,7 +20,7 @@ public class MummyScript : MonoBehaviour {
 
 	public enum MummyState : int
 	{
-		walking = (int)0,
+		walking = 0,
 		running,
 		spawning,
 		attacking,
@@ -446,15 +446,15 @@ public class MummyScript : MonoBehaviour {
 			
 			shadowPlane.SetActive(false);
 
-			GameObject emerald = null;
+			GameObject swordPickup = null;
 			// Only type 1 drops an item from the sword pool, set at ground level.
 			if (MummyIdentifier == 1)
 			{
-				emerald = director.swordPool.GetObject();
+				swordPickup = director.swordPool.GetObject();
 			}
-			if (emerald != null)
+			if (swordPickup != null)
 			{
-				emerald.transform.position = transform.position - new Vector3(0.0f,transform.position.y,0.0f);//get in line with the ground
+				swordPickup.transform.position = transform.position - new Vector3(0.0f,transform.position.y,0.0f);//get in line with the ground
 			}
 			DisableColliders();
 			RemoveMummyFromWeaponColliders();
@@ -597,10 +597,9 @@ public class MummyScript : MonoBehaviour {
 			if (hitCtr > 1)
 			{
 
-				MummyState cachedState = this.state;
 				//formula for killing the player is an inbetween value between attack distance formula and end game formula
 				if (Mathf.Abs(other.transform.position.x - transform.position.x) < mummyKillDistance &&
-				    cachedState != MummyState.spawning && Vector3.Distance(other.transform.position,transform.position) < mummyKillDistance * 5.0f)
+				    state != MummyState.spawning && Vector3.Distance(other.transform.position,transform.position) < mummyKillDistance * 5.0f)
 				{
 					deathMummyAnimationObject.SetActive(true);
 					// The death animation object is unparented first so it survives this monster

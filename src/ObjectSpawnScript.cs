@@ -19,9 +19,9 @@ public class ObjectSpawnScript : MonoBehaviour {
 
         GameObject[] theObstacles = GameObject.FindGameObjectsWithTag("obstacle");
 
-        foreach (GameObject custom_object in theObstacles)
+        foreach (GameObject obstacle in theObstacles)
         {
-            float dist = Vector3.Distance(custom_object.transform.position, this.transform.position);
+            float dist = Vector3.Distance(obstacle.transform.position, this.transform.position);
             if (dist < result)
             {
                 result = dist;

@@ -50,10 +50,10 @@ public class ObstacleScript : MonoBehaviour {
 
 		Vector3 dir = other.bounds.center - thisCol.bounds.center;
 
-		float dim = Mathf.Sign(dir.x);
+		float side = Mathf.Sign(dir.x);
 
 		float retVal = 0;
-		if (dim > 0) {
+		if (side > 0) {
 			//positive direction, other bounds actually lies to the left of this bounds, so we have to use
 			//the "max" of this bounds..
 			retVal = other.bounds.min.x - thisCol.bounds.max.x;

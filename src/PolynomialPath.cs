@@ -12,12 +12,12 @@ public class PolynomialPath  {
 	public PolynomialPath (Vector3[] pointsIn, float moveTimeIn, float startTimeIn) {
 		points = new ArrayList ();
 		for (int i = 0; i < pointsIn.Length; i++) {
-			Vector3 cur3 = pointsIn[i];
+			Vector3 point = pointsIn[i];
 			// The w component stores each point's parameter, e.g. three points get 0, 0.5 and 1; a
 			// single point divides by zero here.
-			Vector4 cur = new Vector4(cur3.x, cur3.y, cur3.z, ((float)i)/(pointsIn.Length-1f));
+			Vector4 pointWithParam = new Vector4(point.x, point.y, point.z, ((float)i)/(pointsIn.Length-1f));
 			
-			points.Add(cur);
+			points.Add(pointWithParam);
 		}
 		moveTime = moveTimeIn;
 		startTime = startTimeIn;
@@ -32,15 +32,15 @@ public class PolynomialPath  {
 	public Vector3 Eval(float time) {
 		Vector3 retVal = Vector3.zero;
 		for (int i = 0; i < points.Count; i++) {
-			float newNum = 1;
+			float numerator = 1;
 			float denom = 1;
 			for (int j = 0; j < points.Count; j++) {
 				if (i != j) {
-					newNum *= (time - ((Vector4)points[j]).w);
+					numerator *= (time - ((Vector4)points[j]).w);
 					denom *= (((Vector4)points[i]).w - ((Vector4)points[j]).w);
 				}
 			}
-			retVal = retVal + new Vector3 (((Vector4)points[i]).x, ((Vector4)points[i]).y, ((Vector4)points[i]).z) * (newNum / denom);
+			retVal = retVal + new Vector3 (((Vector4)points[i]).x, ((Vector4)points[i]).y, ((Vector4)points[i]).z) * (numerator / denom);
 		}
 		return retVal;
 	}
@@ -63,8 +63,7 @@ public class PolynomialPath  {
 		points [1] = pointOfInterest;
 		points [2] = targetIn;
 		// Flight time comes from straight-line distance, e.g. 10 units at speed 5 takes 2 seconds.
-		float moveTimeIn = (toTarget.magnitude / MoveSpeedIn);
-		return new PolynomialPath(points, moveTimeIn, startTimeIn);
+		return new PolynomialPath(points, toTarget.magnitude / MoveSpeedIn, startTimeIn);
 	}
 	
 	//Returns when it's completed

@@ -65,18 +65,18 @@ public class ShopPanelScript : MonoBehaviour {
 		Vector2 screenSize = director.GetEffectiveNGUIScreenSize();
 
 
-		Vector2 backgroundInwards = transform.FindChild("ShopBackground").localScale;
+		Vector2 backgroundScale = transform.FindChild("ShopBackground").localScale;
 		// Scales the shop so its background fills half the effective screen height.
-		float scaleY = (screenSize.y/2)/backgroundInwards.y;
+		float scaleY = (screenSize.y/2)/backgroundScale.y;
 		transform.localScale *= scaleY;
 
 
 		float screenAspect = screenSize.x/screenSize.y;
-		float barAspectHeight = backgroundInwards.x/backgroundInwards.y;
+		float backgroundAspect = backgroundScale.x/backgroundScale.y;
 
 		// Stretches the bar by the ratio of screen aspect to background aspect so it spans the
 		// width.
-		float resizeRatio = (screenAspect)/(barAspectHeight);
+		float resizeRatio = screenAspect/backgroundAspect;
 		bar.transform.localScale *= resizeRatio;
 		EnableScrollPanel();
 
@@ -138,15 +138,15 @@ public class ShopPanelScript : MonoBehaviour {
 
 	}
 
-	void HandleGoogleIABManagerqueryInventorySucceededEvent (List<GooglePurchase> arg1, List<GoogleSkuInfo> arg2)
+	void HandleGoogleIABManagerqueryInventorySucceededEvent (List<GooglePurchase> purchases, List<GoogleSkuInfo> skuInfos)
 	{
 		Debug.Log("Recieved store product list");
 		productListRecieved = true;
 		// Purchases and sku details are read in step by index, which assumes the two lists line up
 		// one to one.
-		for( int i=0;i<arg1.Count;i++) {
-			GooglePurchase purchase = arg1[i];
-			GoogleSkuInfo skuInfo = arg2[i];
+		for( int i=0;i<purchases.Count;i++) {
+			GooglePurchase purchase = purchases[i];
+			GoogleSkuInfo skuInfo = skuInfos[i];
 			foreach( ShopPanelRowScript script in shopPanelRowScripts) {
 				if( script.googleProductId == purchase.productId) {
 					script.InitWithGooglePurchaseAndSkuInfo(purchase,skuInfo);

@@ -66,10 +66,10 @@ public class TerrainPrefabScript : MonoBehaviour {
 		Bounds bounds;
 		if( maxPoint != null && minPoint != null )
 		{
-			Bounds cameraBounds = new Bounds( transform.position, new Vector3( 0.0f, 0.0f, 0.0f ) );		
-		 	cameraBounds.Encapsulate( maxPoint.transform.position );
-			cameraBounds.Encapsulate( minPoint.transform.position );
-			bounds = cameraBounds;
+			Bounds pointBounds = new Bounds( transform.position, Vector3.zero );		
+		 	pointBounds.Encapsulate( maxPoint.transform.position );
+			pointBounds.Encapsulate( minPoint.transform.position );
+			bounds = pointBounds;
 		}
 		else if( width != 0.0f || depth != 0.0f )
 		{

@@ -40,7 +40,7 @@ public class TreasureChestScript : MonoBehaviour
 	{
 		if( other.tag.CompareTo( "Player" ) == 0 )
 		{		
-			bool shouldBypassPerkSlot = PerkSystemManagerScript.IsPerkEnabled( PerkSystemManagerScript.PerkType.KEY );
+			bool hasKeyPerk = PerkSystemManagerScript.IsPerkEnabled( PerkSystemManagerScript.PerkType.KEY );
 
 			// While holding anything but the sword, a chest does nothing unless HOLSTER is
 			// enabled.
@@ -54,11 +54,11 @@ public class TreasureChestScript : MonoBehaviour
 			
 			// The KEY perk opens chests without spending keys. A key is only removed after ammo
 			// was actually added, so a full ammo state costs nothing.
-			if( shouldBypassPerkSlot || KeyPanelScript.GetNumKeys() >= 1 )
+			if( hasKeyPerk || KeyPanelScript.GetNumKeys() >= 1 )
 			{
 				if( director.weaponParentScript.AddRandomGunAmmo() )
 				{
-					if( shouldBypassPerkSlot || director.keyPanelScript.RemoveKeys( 1 ) )
+					if( hasKeyPerk || director.keyPanelScript.RemoveKeys( 1 ) )
 					{
 						if( director.sfxEnabled )
 						{

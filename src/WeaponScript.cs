@@ -51,7 +51,7 @@ public class WeaponScript : MonoBehaviour
 	/// </summary>
 	protected bool ReadyToTransition()
 	{
-		bool isAnimPlaying = true;
+		bool noClipHasWeight = true;
 		foreach (AnimationState state in animation)
 		{
 			if( state.weight > 0.0f )
@@ -62,11 +62,11 @@ public class WeaponScript : MonoBehaviour
 				}
 				else
 				{
-					isAnimPlaying = false;
+					noClipHasWeight = false;
 				}
 			}
 		}
-		if (isAnimPlaying == true)
+		if (noClipHasWeight)
 		{
 			return true;
 		}
@@ -218,11 +218,11 @@ public class WeaponScript : MonoBehaviour
 		case TiltState.TILT_DOWN:
 			if( tiltTime > 0.0f )
 			{
-				// Despite the name this is elapsed seconds; the angle divides by TiltDownTime
-				// while the drop is MoveDownAmount per second.
-				float percentAnimated = TiltDownTime - tiltTime;
-				transform.localRotation = Quaternion.Euler(new Vector3(percentAnimated/TiltDownTime * TiltDownAngle, 180.0f, 0.0f));
-				transform.localPosition = new Vector3(0.0f, percentAnimated * MoveDownAmount, 0.0f) + origPosition;
+				// The angle divides the elapsed seconds by TiltDownTime, while the drop is
+				// MoveDownAmount per second.
+				float elapsedTiltTime = TiltDownTime - tiltTime;
+				transform.localRotation = Quaternion.Euler(new Vector3(elapsedTiltTime/TiltDownTime * TiltDownAngle, 180.0f, 0.0f));
+				transform.localPosition = new Vector3(0.0f, elapsedTiltTime * MoveDownAmount, 0.0f) + origPosition;
 			}
 			else
 			{
