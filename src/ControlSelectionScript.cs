@@ -24,7 +24,7 @@ public class ControlSelectionScript : MonoBehaviour
 	public void OnClick()
 	{
 		// Cycles touch, tilt, stick, then back to touch.
-		playerPrefName = (ControlSelectionScript.CONTROL_SCHEME) (playerPrefName + 1);
+		playerPrefName = playerPrefName + 1;
 		if( playerPrefName > ControlSelectionScript.CONTROL_SCHEME.STICK_CONTROL )
 		{
 			playerPrefName = ControlSelectionScript.CONTROL_SCHEME.TOUCH_CONTROL;

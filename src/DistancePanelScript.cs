@@ -59,8 +59,7 @@ public class DistancePanelScript : MonoBehaviour {
 		// The boots multiplier is applied here when distance is accumulated.
 		distanceTraveled += distanceThisFrame * bootsPerkMultiplier;
 
-		float curVal = distanceTraveled;
-		label.text = string.Empty + Mathf.FloorToInt(curVal) + "m";
+		label.text = string.Empty + Mathf.FloorToInt(distanceTraveled) + "m";
 
         int curLevel = getCurrentLevel();
         currentLevelLabel.text = "Current Level: " + director.GetLevelDataForLevelNum(curLevel).levelName;

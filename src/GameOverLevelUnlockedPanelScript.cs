@@ -7,10 +7,9 @@ public class GameOverLevelUnlockedPanelScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		levelLabel.text = "Level "+GoalTrackerScript.GetCurrentLevel();
-		GoalTrackerScript gtScript = GoalTrackerScript.GetInstance();
 		// Awards for the previous level, since the current level number is one past the level just
 		// completed.
-		gtScript.GiveAwardForLevel( GoalTrackerScript.GetCurrentLevel()-1);
+		GoalTrackerScript.GetInstance().GiveAwardForLevel( GoalTrackerScript.GetCurrentLevel()-1);
 		
 	}
 }

@@ -596,7 +596,7 @@ public class GoalTrackerScript : MonoBehaviour {
     }
     
     public void ResetForGameplayStart() {
-        int level = GoalTrackerScript.GetCurrentLevel();
+        GoalTrackerScript.GetCurrentLevel();
         
         ResetOverallPlayerStatValuesForNextRound();
 

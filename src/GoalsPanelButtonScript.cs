@@ -13,8 +13,7 @@ public class GoalsPanelButtonScript : MonoBehaviour {
 		// Re-initialises every goal status popup so each shows current progress when the panel
 		// opens.
 		for( int id=0;id!=goalStatusPopupScripts.Length;id++) {
-			GoalStatusScript g = goalStatusPopupScripts[id];
-			g.Init();
+			goalStatusPopupScripts[id].Init();
 		}
 	}
 }

@@ -80,7 +80,7 @@ public class InsectoidScript : MonoBehaviour
 			
 			// Atan2(x, y) measures from the +Y axis, and the constant converts radians to degrees.
 			// Each step rotates 20% toward the target.
-			float angle = Mathf.Atan2(delta3D.x , delta3D.y) * 180/3.1415927f;
+			float angle = Mathf.Atan2(delta3D.x , delta3D.y) * 180/Mathf.PI;
 			transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(new Vector3(angle - 90, 90, 270)), 0.2f);
 			oldNormalizedDelta = normalDelta;
 			

@@ -32,8 +32,7 @@ public class PerkSlotScript : MonoBehaviour
 	
 	public static int GetNumPerkSlotsUnlocked()
 	{
-		int numSlots = PlayerPrefs.GetInt( NumSlotsUnlockedString, 0 );
-		return( numSlots );
+		return( PlayerPrefs.GetInt( NumSlotsUnlockedString, 0 ) );
 	}
 	
 	public static void fitSpriteInBackground( UISprite background, UISprite sprite )
@@ -102,7 +101,7 @@ public class PerkSlotScript : MonoBehaviour
 			SetAsUnlocked();
 	        // Stores this slot's number plus one. This assumes slots are bought in order, which
 	        // PerkSlotClicked enforces.
-	        PlayerPrefs.SetInt("NumPerkSlotsUnlocked", this.perkSlotNumber + 1);
+	        PlayerPrefs.SetInt(NumSlotsUnlockedString, this.perkSlotNumber + 1);
 			GameCenterManagerScript.GetInstance().CheckIfAchievementsInCategoryAreMet( GameCenterManagerScript.AchievementIDCatagory.slots, this.perkSlotNumber + 1 );
 			MainMenuDirectorScript.PlaySoundEffect( perkSystemManagerScript.director.itemPurchasedWithEmeraldsSfx );
 		}

@@ -155,8 +155,7 @@ public class PerkSystemManagerScript : MonoBehaviour
 	{
 		foreach( PerkSlotScript perkSlot in perkSlots )
 		{
-			// A slot left empty writes "PerkEnabled_NONE"; IsPerkEnabled is never asked about NONE
-			// in the shown code.
+			// A slot left empty writes "PerkEnabled_NONE"; IsPerkEnabled is never asked about NONE.
 			PlayerPrefs.SetInt("PerkEnabled_" + perkSlot.perkType.ToString(), 1 );
 		}
 	}

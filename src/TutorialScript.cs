@@ -120,7 +120,7 @@ public class TutorialScript : MonoBehaviour {
 			TutorialState metState = state;
 			if (tutorialLabel.ShowSelf(false)) {  //if ready to animate out the hands
 
-				state = (TutorialState)(((int)state + 1)); //proceed state
+				state = (TutorialState)((int)state + 1); //proceed state
 
 					//set hand timing variable so hand hangs on screen
 				finishedStateShownTime = finishedStateShowTime;
@@ -193,7 +193,7 @@ public class TutorialScript : MonoBehaviour {
 
 						introTextShownTime = introTextsShowTime;
 
-						state = (TutorialState)(((int)state + 1)); //proceed state
+						state = (TutorialState)((int)state + 1); //proceed state
 
 						// The player's intro animation starts when the third intro text begins.
 						if (state == TutorialState.INTRO_TEXT_2) {  //start intro animation..
@@ -213,7 +213,7 @@ public class TutorialScript : MonoBehaviour {
 
 						// The timer is not reloaded here; TAP_LEFT does not use it and the next
 						// reload comes from TransitionHandAnimationsInAndOut.
-						state = (TutorialState)(((int)state + 1)); //proceed state
+						state = (TutorialState)((int)state + 1); //proceed state
 
 					}
 				}
@@ -231,7 +231,7 @@ public class TutorialScript : MonoBehaviour {
 				if (introTextShownTime <= 0.0f) {
 					if (tutorialLabel.ShowSelf(false)) {  //if ready to animate out text
 
-						state = (TutorialState)(((int)state + 1)); //proceed state
+						state = (TutorialState)((int)state + 1); //proceed state
 						introTextShownTime = introTextsShowTime;
 					}
 				}
@@ -268,7 +268,7 @@ public class TutorialScript : MonoBehaviour {
 					GoalTrackerScript.GetInstance().UpdateAccumulationTypeGoal(1,
 							GoalTrackerScript.Goal.TUTORIAL_READ, DirectorScript.instance);
 
-					state = (TutorialState)(((int)state + 1)); //proceed state
+					state = (TutorialState)((int)state + 1); //proceed state
 
 				}
 				break;

@@ -36,7 +36,7 @@ public class WeaponColliderScript : MonoBehaviour {
 
 			if( mummyScript == null )
 			{
-				MummyScript newMummyScript = other.GetComponent<MummyScript>() as MummyScript;
+				MummyScript newMummyScript = other.GetComponent<MummyScript>();
 				newMummyScript.AddWeaponColliderScript( this );
 
 				// On entry, a mummy is only tracked if it can be shot. OnTriggerStay adds it later
@@ -58,7 +58,7 @@ public class WeaponColliderScript : MonoBehaviour {
 
 			if( mummyScript == null )
 			{
-				MummyScript newMummyScript = other.GetComponent<MummyScript>() as MummyScript;
+				MummyScript newMummyScript = other.GetComponent<MummyScript>();
 				newMummyScript.AddWeaponColliderScript( this );
 				mummiesInCollider.Add( other, newMummyScript );
 			}

@@ -59,8 +59,7 @@ public class WeaponParentScript : MonoBehaviour
     void Start()
     {
         director = GameObject.Find("Director").GetComponent<DirectorScript>();
-        int numWeapons = System.Enum.GetValues(typeof(WeaponParentScript.Weapons)).Length - 1;
-        amountsOfAmmoHeld = new int[numWeapons];
+        amountsOfAmmoHeld = new int[GetNumWeapons()];
         RefreshAvailableWeapons();
         origPos = transform.localPosition;
     }
@@ -221,13 +220,13 @@ public class WeaponParentScript : MonoBehaviour
             int ammoLeft = --amountsOfAmmoHeld[wepIdx];
             director.ammoPanelScript.UpdateLabel(ammoLeft);
             GoalTrackerScript.GetInstance().UpdateAccumulationTypeGoal(1, GoalTrackerScript.Goal.TOTAL_SHOTS_FIRED, director);
-            bool releaseStartupFireLock = (ammoLeft > 0);
-            weaponScripts[wepIdx].Fire(!releaseStartupFireLock);
-            if (!releaseStartupFireLock)
+            bool hasAmmoLeft = (ammoLeft > 0);
+            weaponScripts[wepIdx].Fire(!hasAmmoLeft);
+            if (!hasAmmoLeft)
             {
                 Destroy(currentWeaponContainer.holsteredWeaponPanelScript.gameObject);
                 currentWeaponContainer = null;
-            }//end if release
+            }//end if no ammo left
 
         }//end if cur weapon is valid
     }//end FireGun
@@ -264,7 +263,7 @@ public class WeaponParentScript : MonoBehaviour
             HolsterCurrentWeapon(null);
         }
 
-        Weapons chosenWeapon = (Weapons)(int)availableWeapons[Random.Range(0, numWeaponsToChoseFrom)];
+        Weapons chosenWeapon = (Weapons)availableWeapons[Random.Range(0, numWeaponsToChoseFrom)];
         
         return AddGunAmmo(chosenWeapon);
     }//end AddRandomGunAmmo
@@ -293,9 +292,7 @@ public class WeaponParentScript : MonoBehaviour
     }
     public HolsteredWeaponContainer RemoveWeaponFromQueue()
     {
-        HolsteredWeaponContainer cont = (HolsteredWeaponContainer)holsteredWeapons.Dequeue();
-        
-        return cont;
+        return (HolsteredWeaponContainer)holsteredWeapons.Dequeue();
     }
 
     public bool AddGunAmmo(WeaponParentScript.Weapons weapon)
